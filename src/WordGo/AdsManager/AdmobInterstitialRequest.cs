@@ -1,0 +1,18 @@
+using AdPlatform.strategy;
+using BaseAd;
+using UnityEngine;
+using UnityEngine.Advertisements.AndroidNative.Purchasing;
+
+namespace WordGo.AdsManager
+{
+    /// <summary>
+    /// Passes unitId and gameObject to the base request and adds nothing else.
+    /// </summary>
+    public class AdmobInterstitialRequest : AdMobInterstitialAdBaseRequest
+    {
+        public AdmobInterstitialRequest(string unitId, GameObject gameObject) : base(unitId, gameObject)
+        {
+        }
+
+    }
+}
