@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using AdPlatform.strategy;
-using GA;
 using UnityEngine;
 using UnityEngine.Advertisements;
 using WordGo.AdsManager;

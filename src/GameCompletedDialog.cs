@@ -341,7 +341,7 @@ public class GameCompletedDialog : Dialog
         {
             // The last level of a chapter goes to the splash scene, any other level to the main
             // scene. The video is shown only after the scene finishes loading.
-            CUtils.LoadScene((level == numLevels - 1) ? Const.SceneIndex.SPLASH_SCENE : Const.SceneIndex.MAIN_SCENE, false, delegate ()
+            CUtils.LoadScene((level == numLevels - 1) ? Const.SceneIndex.WORLD_SCENE : Const.SceneIndex.GAME_SCENE, false, delegate ()
             {
                 GaAnalyticsV4.SendGAData("LevelCompleteRewardVideo", "ClickLevelCompleteRewardVideoButton", string.Empty);
                 AdController.Instance.ShowGetCoinsRewardVideo(placeId, coinsNum);
@@ -349,7 +349,7 @@ public class GameCompletedDialog : Dialog
         }
         else
         {
-            CUtils.LoadScene((level == numLevels - 1) ? Const.SceneIndex.SPLASH_SCENE : Const.SceneIndex.MAIN_SCENE, false, null);
+            CUtils.LoadScene((level == numLevels - 1) ? Const.SceneIndex.WORLD_SCENE : Const.SceneIndex.GAME_SCENE, false, null);
             // The interstitial is shown only mid-chapter.
             if ((level + 1) < numLevels)
             {
@@ -377,7 +377,7 @@ public class GameCompletedDialog : Dialog
     private void OnLoadNext() 
     {
         Sound.instance.PlayButton(Sound.Button.Default);
-        CUtils.LoadScene((level == numLevels - 1) ? Const.SceneIndex.SPLASH_SCENE : Const.SceneIndex.MAIN_SCENE, false, null);
+        CUtils.LoadScene((level == numLevels - 1) ? Const.SceneIndex.WORLD_SCENE : Const.SceneIndex.GAME_SCENE, false, null);
         if ((level + 1) < numLevels)
         {
             AdController.Instance.ShowInterstitial("2", null, true);

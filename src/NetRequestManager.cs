@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using LitJson;
 using System;
-using LitJson.Extensions;
 using UnityEngine.UI;
 
 public class NetRequestManager : MonoBehaviour
@@ -226,7 +225,7 @@ public class NetRequestManager : MonoBehaviour
 	{
 		// Parses into the requested type, which must derive from BaseResp or else only an error is
 		// logged and no callback runs.
-		object result = JsonMapper.ReadValue (typeOfT, new JsonReader (responData));
+		object result = JsonMapper.ToObject (responData, typeOfT);
 		BaseResp mResp = result as BaseResp;
 		if (mResp != null) {
 			if (mResp.resultCode == "200") {

@@ -269,7 +269,7 @@ public class PromoteController : MonoBehaviour
                 break;
             case PromoteType.RemoveAds:
                 // Follows nowIsPopup from the most recent SetPromoteAndCheck.
-                entrance = nowIsPopup ? PurchaseEntranceType.RemoveAdsPopup : PurchaseEntranceType.RemoveAdsNomal;
+                entrance = nowIsPopup ? PurchaseEntranceType.RemoveAds_PopUp : PurchaseEntranceType.RemoveAds_ClickBtn;
                 break;
             case PromoteType.LuckySpin:
                 entrance = PurchaseEntranceType.LuckySpin_Promote;

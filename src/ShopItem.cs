@@ -1,4 +1,3 @@
-using GameConfigs;
 using System;
 using UnityEngine;
 using UnityEngine.Events;

@@ -9,7 +9,7 @@ public class ShowRateDialog : MonoBehaviour {
         {
             Timer.Schedule(this, 0.3f, () =>
             {
-                DialogController.instance.ShowDialog(DialogType.RateGame, DialogShow.REPLACE_CURRENT);
+                DialogController.instance.ShowDialog(DialogType.RateMain, DialogShow.REPLACE_CURRENT);
             });
         }
     }

@@ -1,7 +1,6 @@
 using AdPlatform.strategy;
 using BaseAd;
 using UnityEngine;
-using UnityEngine.Advertisements.AndroidNative.Purchasing;
 
 namespace WordGo.AdsManager
 {

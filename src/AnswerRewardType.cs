@@ -1,0 +1,7 @@
+public enum AnswerRewardType
+{
+    None,
+    Word,
+    Coin,
+    Butterfly
+}

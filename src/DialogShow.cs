@@ -1,0 +1,7 @@
+public enum DialogShow
+{
+    STACK,
+    REPLACE_CURRENT,
+    OVER_CURRENT,
+    DONT_SHOW_IF_OTHERS_SHOWING
+}

@@ -1,0 +1,27 @@
+public enum DialogType
+{
+    CoinsReward,
+    ChallengeFailed,
+    Challenge,
+    ChallengeComplete,
+    FreeGiftProcess,
+    FreeGiftGuide,
+    RateMain,
+    RateUs,
+    RateFeedback,
+    GameMenu,
+    GameCompleted,
+    Pictionary,
+    Promote,
+    RewardedVideo,
+    WrongWordSpinner,
+    AddStep,
+    DailySpinner,
+    FirstLevelReward,
+    Shop,
+    PurchaseSuccess,
+    PurchaseFailure,
+    PurchaseNoNetwork,
+    QuitGame,
+    Ok
+}

@@ -1,0 +1,4 @@
+namespace EventCenters
+{
+    public delegate void DelegateFunc(ZEvent ev);
+}

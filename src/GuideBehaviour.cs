@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public abstract class GuideBehaviour : MonoBehaviour, IGuideBehaviour
+{
+    public abstract void ExcuteGuide();
+
+    public virtual void OnGuideComplete()
+    {
+    }
+
+    public virtual void OnGuideFailed()
+    {
+    }
+
+    public virtual bool HaveNextStep()
+    {
+        return false;
+    }
+
+    public virtual void DelayNext()
+    {
+    }
+}

@@ -1,0 +1,7 @@
+public enum GuideScenesType
+{
+    HintAndShuffleGuide,
+    BonusWordGuide,
+    ButterFlyGuide,
+    CoinGuide
+}

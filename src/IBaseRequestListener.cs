@@ -1,0 +1,5 @@
+public interface IBaseRequestListener
+{
+    void OnRequestSuccess(object result);
+    void OnRequestError(object request, string errorCode, string msg);
+}

@@ -1,0 +1,7 @@
+public static class LevelController
+{
+    public static int GetCurrentLevel()
+    {
+        return Bravivio.Utils.GetCurrentLevel();
+    }
+}

@@ -1,0 +1,6 @@
+public interface OnActionListener
+{
+    void onClick();
+    void onShow();
+    void onClose(bool success);
+}

@@ -1,0 +1,5 @@
+public interface OnRequestListenerWrapper
+{
+    void onRequestSuccess();
+    void onRequestFailure();
+}

@@ -1,0 +1,6 @@
+public enum PromoteType
+{
+    StarterPack = 0,
+    RemoveAds,
+    LuckySpin
+}
