@@ -37,16 +37,16 @@ public class MainController : MonoBehaviour
 
         HideMask();
         FreeGiftGo.SetActive(CPlayerPrefs.GetBool("freeGiftGuideShow", false) && Prefs.freeGiftProcess != -1);
-        Pan.instance.Load(gameLevel);
-        WordRegion.instance.Load(gameLevel, world, subWorld, level);
-
-        PictionaryManager.Instance().StartPreRequestForPictionary();
         ExperienceManager.Instance().SetLastLevelExperience();
         if (AdController.Instance != null)
         {
             AdController.Instance.RequestInGameBanner(true);
         }
+
+        Pan.instance.Load(gameLevel);
+        WordRegion.instance.Load(gameLevel, world, subWorld, level);
         LevelModeUtil.GetSingleton().CheckShowChallengeTip();
+        PictionaryManager.Instance().StartPreRequestForPictionary();
     }
 
     void Update()
@@ -84,7 +84,7 @@ public class MainController : MonoBehaviour
         int smallest = int.MaxValue;
         foreach (string answer in answers)
         {
-            smallest = Mathf.Min(smallest, answer.Length);
+            smallest = System.Math.Min(smallest, answer.Length);
         }
         return smallest;
     }

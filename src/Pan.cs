@@ -161,6 +161,7 @@ public class Pan : MonoBehaviour, IPointerDownHandler, IPointerEnterHandler, IDr
         {
             return;
         }
+        Select(GetLetter(eventData));
         string word = GetWord();
         Clear();
         if (MainController.instance.CanInput())

@@ -350,15 +350,15 @@ public class WordRegion : MonoBehaviour
     {
         foundExtraWords.Add(word);
         int count = CPlayerPrefs.GetInt(EXTRA_WORD_COUNT_KEY, 0) + 1;
-        if (extraProgress != null && extraProgress.target > 0 && count >= extraProgress.target)
-        {
-            count = 0;
-            MonoUtils.instance.ShowDoubleCoinsReward(EXTRA_WORD_REWARD, DoubleCoinReward.DoubleTypeSource.FromExtraWorld);
-        }
-        CPlayerPrefs.SetInt(EXTRA_WORD_COUNT_KEY, count);
+        bool full = extraProgress != null && extraProgress.target > 0 && count >= extraProgress.target;
+        CPlayerPrefs.SetInt(EXTRA_WORD_COUNT_KEY, full ? 0 : count);
         if (extraProgress != null)
         {
-            extraProgress.current = count;
+            extraProgress.current = full ? 0 : count;
+        }
+        if (full)
+        {
+            MonoUtils.instance.ShowDoubleCoinsReward(EXTRA_WORD_REWARD, DoubleCoinReward.DoubleTypeSource.FromExtraWorld);
         }
     }
 

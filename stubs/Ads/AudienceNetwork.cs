@@ -1,4 +1,4 @@
-// Stand-in for Audience Network (headless): only the types the place configs and requests name.
+// Stand-in for Audience Network (headless): only the ad types the place configs and requests name.
 namespace AudienceNetwork
 {
     public class RewardedVideoAd
@@ -6,6 +6,10 @@ namespace AudienceNetwork
     }
 
     public class InterstitialAd
+    {
+    }
+
+    public class AdView
     {
     }
 }

@@ -1,7 +1,15 @@
-// Stand-in for Google Mobile Ads (headless): only the type the place configs name.
+// Stand-in for Google Mobile Ads (headless): only the ad types the place configs name.
 namespace GoogleMobileAds.Api
 {
     public class RewardBasedVideoAd
+    {
+    }
+
+    public class InterstitialAd
+    {
+    }
+
+    public class BannerView
     {
     }
 }

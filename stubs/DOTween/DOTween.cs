@@ -117,20 +117,26 @@ namespace DG.Tweening
     {
         static readonly List<Tween> live = new List<Tween>();
         static readonly Action updater = Update;
+        static int lastFrame;
 
         internal static void Add(Tween t)
         {
-            // HeadlessPlayer.Reset() clears the list: the tweens of the old world go with it.
-            if (!HeadlessPlayer.tweens.Contains(updater))
-            {
-                live.Clear();
-                HeadlessPlayer.tweens.Add(updater);
-            }
+            Guard();
             live.Add(t);
+        }
+
+        // After HeadlessPlayer.Reset() (the frame count restarts, or the list was cleared) the old world's tweens go.
+        static void Guard()
+        {
+            bool listed = HeadlessPlayer.tweens.Contains(updater);
+            if (!listed || Time.frameCount < lastFrame) live.Clear();
+            if (!listed) HeadlessPlayer.tweens.Add(updater);
+            lastFrame = Time.frameCount;
         }
 
         static void Update()
         {
+            Guard();
             float dt = Time.deltaTime;
             List<Exception> errors = null;
             foreach (var t in live.ToArray())

@@ -6,7 +6,6 @@ using System.IO.Compression;
 using System.Net;
 using System.Text;
 using System.Threading;
-using System.Threading.Tasks;
 using LitJson;
 
 public static class GameServerHost
@@ -17,24 +16,25 @@ public static class GameServerHost
 
     static readonly byte[] BlankPng = MakePng(2, 2);
 
-    // Listens on http://127.0.0.1:<port>/ and answers on a background task until the listener is stopped.
+    // Listens on http://127.0.0.1:<port>/ and answers on its own background thread (not the thread pool, which the
+    // game's downloads may hold) until the listener is stopped.
     public static HttpListener Start(int port)
     {
         var listener = new HttpListener();
         listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
         listener.Start();
-        Task.Run(() => Serve(listener, port));
+        new Thread(() => Serve(listener, port)) { IsBackground = true, Name = "game-server " + port }.Start();
         return listener;
     }
 
-    static async Task Serve(HttpListener listener, int port)
+    static void Serve(HttpListener listener, int port)
     {
         while (listener.IsListening)
         {
             HttpListenerContext context;
             try
             {
-                context = await listener.GetContextAsync();
+                context = listener.GetContext();
             }
             catch (Exception)
             {

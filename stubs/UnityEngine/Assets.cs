@@ -13,8 +13,6 @@ namespace UnityEngine
     {
         public byte[] bytes;
 
-        public Texture2D() { }
-
         public Texture2D(int width, int height)
         {
             this.width = width;

@@ -48,6 +48,7 @@ public static class iTween
 
     static readonly List<Tw> live = new List<Tw>();
     static readonly Action updater = Update;
+    static int lastFrame;
 
     public static Hashtable Hash(params object[] args)
     {
@@ -240,14 +241,18 @@ public static class iTween
         }
     }
 
+    // After HeadlessPlayer.Reset() (the frame count restarts, or the list was cleared) the old world's tweens go.
+    static void Guard()
+    {
+        bool listed = HeadlessPlayer.tweens.Contains(updater);
+        if (!listed || Time.frameCount < lastFrame) live.Clear();
+        if (!listed) HeadlessPlayer.tweens.Add(updater);
+        lastFrame = Time.frameCount;
+    }
+
     static void Add(GameObject go, string kind, Args a, bool punch, Func<Func<float, object>> begin)
     {
-        // HeadlessPlayer.Reset() clears the list: the tweens of the old world go with it.
-        if (!HeadlessPlayer.tweens.Contains(updater))
-        {
-            live.Clear();
-            HeadlessPlayer.tweens.Add(updater);
-        }
+        Guard();
         // A new tween replaces a running one of the same kind on the same object.
         if (kind != "value") foreach (Tw t in live) if (t.go == go && t.kind == kind) t.done = true;
         object loop = a["looptype"];
@@ -260,6 +265,7 @@ public static class iTween
 
     static void Update()
     {
+        Guard();
         float dt = Time.deltaTime;
         List<Exception> errors = null;
         foreach (Tw t in live.ToArray())
