@@ -303,8 +303,8 @@ public class PromoteController : MonoBehaviour
         if (isSuccess)
         {
             CPlayerPrefs.SetBool("Promote_Purchased_" + iAPItem.productID, true);
-            // Reward pays out nowPromote, not the purchased item, so nowPromote must still be the
-            // bought promote when the result arrives.
+            // Reward pays out nowPromote, so it is pointed at the bought promote first.
+            nowPromote = promotes.Find(x => x.productId.Equals(iAPItem.productID));
             Reward();
         }
         Purchaser.instance.onItemPurchased -= OnPromotePurchased;
