@@ -18,7 +18,7 @@ public static partial class Scenes
         region.TextFlyParent = Obj("TextFly", canvas).transform;
         region.compliment = Obj<Compliment>("Compliment", canvas);
         region.compliment.mImageOfParticle = Obj("Particle", region.compliment.gameObject, typeof(ParticleSystem));
-        region.compliment.sprites = Array.ConvertAll(new int[6], i => Res<Sprite>("Texture/compliment"));
+        region.compliment.sprites = Array.ConvertAll(Enum.GetNames(typeof(Compliment.Type)), n => Res<Sprite>("Texture/compliment_" + n));
         region.compliment.otherSprites = new[] { Res<Sprite>("Texture/compliment_picture") };
         region.extraProgress = Obj<ExtraProgress>("BonusWord", canvas);
         region.extraProgress.target = 5;
@@ -41,6 +41,7 @@ public static partial class Scenes
         Button shuffle = Btn("ShuffleButton", canvas, () => Pan.instance.Shuffle());
         Spin spin = Btn("SpinButton", canvas, null, typeof(Spin)).GetComponent<Spin>();
         spin.spincontent_image = Obj<Image>("SpinImage", spin.gameObject);
+        spin.transform.localPosition = new Vector3(622, 0, 0);
         Button menu = Btn("MenuButton", canvas, null, typeof(GameMenu));
         menu.GetComponent<GameMenu>().mMenubutton = menu;
         RewardVideo video = Obj<RewardVideo>("RewardVideo", canvas);

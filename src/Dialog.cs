@@ -47,7 +47,9 @@ public class Dialog : MonoBehaviour
         {
             DialogController.instance.OnDialogClosing(this);
         }
-        StartCoroutine(CloseAnimation());
+        // A dialog hidden before it closes (PictionaryHintDialog.DoHint) runs its close on the controller.
+        MonoBehaviour runner = gameObject.activeInHierarchy || DialogController.instance == null ? this : (MonoBehaviour)DialogController.instance;
+        runner.StartCoroutine(CloseAnimation());
     }
 
     public virtual void OnDialogCompleteClosed()

@@ -339,7 +339,7 @@ public class GameCompletedDialog : Dialog
     {
         if (haveRewardVideo)
         {
-            // The last level of a chapter goes to the splash scene, any other level to the main
+            // The last level of a chapter goes to the world scene, any other level to the game
             // scene. The video is shown only after the scene finishes loading.
             CUtils.LoadScene((level == numLevels - 1) ? Const.SceneIndex.WORLD_SCENE : Const.SceneIndex.GAME_SCENE, false, delegate ()
             {

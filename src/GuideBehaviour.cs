@@ -20,4 +20,10 @@ public abstract class GuideBehaviour : MonoBehaviour, IGuideBehaviour
     public virtual void DelayNext()
     {
     }
+
+    // A guide whose scene unloads before it completes frees the wheel; nothing is saved, so it runs again.
+    protected virtual void OnDestroy()
+    {
+        OnGuideFailed();
+    }
 }

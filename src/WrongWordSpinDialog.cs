@@ -320,7 +320,7 @@ public class WrongWordSpinDialog : Dialog
         string multiplenumber = multiple.ToString();
         string coinsnumber = (multiple * coinsnum).ToString();
         string str = string.Format("  <size=72> Get {0}x coins\n<size=100><sprite=\"Default Sprite Asset\" name=\"Default Sprite Asset_13\"><size=80> {1}",multiplenumber,coinsnumber);
-        getDoubleBtn.GetComponentInChildren<TextMeshProUGUI>().SetText(str);
+        getDoubleBtn.GetComponentInChildren<TextMeshProUGUI>(true).SetText(str);
 
     }
     private GameObject SetRewardGoParent(GameObject target)

@@ -1,23 +1,13 @@
-using System;
-using System.Collections.Generic;
-using AdPlatform.strategy;
-using GoogleMobileAds.Api;
-
 namespace WordGo.AdsManager
 {
-    public class GameOverInterstitialConfig : BasePlaceConfig
+    /// <summary>
+    /// Registers the same requests as AppStartInterstitialConfig, under its own place.
+    /// </summary>
+    public class GameOverInterstitialConfig : AppStartInterstitialConfig
     {
         public override string placeId()
         {
             return AdConfigManager.PlaceId.GameOver_Interstitial;
-        }
-
-        public override Dictionary<string, Dictionary<int, Type>> requestConfigMap()
-        {
-            Dictionary<string, Dictionary<int, Type>> requestMap = new Dictionary<string, Dictionary<int, Type>>();
-            inflatedRequestConfigMap<AdmobInterstitialRequest, InterstitialAd>(requestMap, AdSource.SOURCE_AM, AdType.TYPE_INTERSTITIAL);
-            inflatedRequestConfigMap<FacebookInterstitialRequest, AudienceNetwork.InterstitialAd>(requestMap, AdSource.SOURCE_FB, AdType.TYPE_INTERSTITIAL);
-            return requestMap;
         }
     }
 }

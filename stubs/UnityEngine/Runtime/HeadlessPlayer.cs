@@ -257,7 +257,8 @@ namespace UnityEngine
 
         private static void ShowTree(GameObject g, StringBuilder sb)
         {
-            if (g.destroyed || !g.activeInHierarchy) return;
+            // An object scaled to nothing is not on the screen, nor is anything under it.
+            if (g.destroyed || !g.activeInHierarchy || g.transform.localScale.x == 0f || g.transform.localScale.y == 0f) return;
             CultureInfo inv = CultureInfo.InvariantCulture;
             var parts = new List<string>();
             Text text = Usable<Text>(g);

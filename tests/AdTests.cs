@@ -1,0 +1,138 @@
+// Issue 5: rewarded videos, coin rewards and interstitials through AdController.
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class AdTests
+{
+    // What reached the device (stdout: [ad] lines) during the steps.
+    private static string Out(Action steps)
+    {
+        TextWriter stdout = Console.Out;
+        StringWriter writer = new StringWriter();
+        Console.SetOut(writer);
+        try
+        {
+            steps();
+        }
+        finally
+        {
+            Console.SetOut(stdout);
+        }
+        return writer.ToString();
+    }
+
+    private static void Solve(params string[] words)
+    {
+        foreach (string word in words)
+        {
+            Play.Drag(word.ToUpper().Select(c => "Letter_" + c).ToArray());
+        }
+        Play.Wait(8);
+    }
+
+    // The fifth bonus word (level 0's "ate") opens the bonus-word reward, 25 coins or 3x with video "5".
+    private static void BonusWord()
+    {
+        CPlayerPrefs.SetInt("extra_word_count", 4);
+        Play.Drag("Letter_A", "Letter_T", "Letter_E");
+    }
+
+    [Fact]
+    public void PlacesLoadWithThePersistentObjects()
+    {
+        Play.Start();
+        Assert.All(new[] { "4", "5", "6", "7", "8" }, place => Assert.True(AdController.Instance.CheckRewardVideoCanShow(place), place));
+    }
+
+    [Fact]
+    public void FreeCoinsButtonPlaysVideoAndCreditsCoins()
+    {
+        Play.Start();
+        Assert.Contains("[ad] show place 4 ", Out(() => Play.Click("FreeCoinsButton", 0.2f)));
+        Assert.True(Play.Shown("CoinsReward(Clone)"));
+        Assert.InRange(CurrencyController.GetBalance(), 45, 75);
+        Assert.False(Play.Shown("FreeCoinsButton"));
+        Play.Wait(5);
+        Assert.True(Play.Shown("FreeCoinsButton"));
+    }
+
+    [Fact]
+    public void DoubleCoinRewardClaimPaysTheMultipleAndClosePaysTheBaseOnce()
+    {
+        Play.Start();
+        BonusWord();
+        Play.Click("CloseButton", 2);
+        Assert.Equal(25, CurrencyController.GetBalance());
+        Assert.False(Play.Shown("DoubleCoinReward(Clone)"));
+        Play.Restart();
+        BonusWord();
+        Assert.Contains("Get 3x coins", Play.Show());
+        Assert.Contains("[ad] show place 5 ", Out(() => Play.Click("ClaimButton", 2)));
+        Assert.Equal(25 + 75, CurrencyController.GetBalance());
+    }
+
+    [Fact]
+    public void FreeGiftButtonPaysTheNewPlayer200CoinsForVideo6()
+    {
+        Play.Start();
+        Prefs.unlockedLevel = 1;
+        Play.Restart();
+        Play.Click("FreeGiftButton");
+        Assert.Contains("[ad] show place 6 ", Out(() => Play.Click("WatchButton")));
+        Assert.Equal(200, CurrencyController.GetBalance());
+        Assert.True(Prefs.IsFirstRewarded);
+        Assert.False(Play.Shown("FreeGiftButton"));
+    }
+
+    [Fact]
+    public void InterstitialsShowOnHomeEntryAndAfterMidChapterLevels()
+    {
+        Play.Start();
+        Prefs.unlockedLevel = 8;
+        Assert.Contains("[ad] show place 1 ", Out(() => Play.Restart()));
+        Assert.Equal(1, AdController.Instance.InterstitialImpressions);
+        Play.Click("PlayButton", 2);
+        Solve("bar", "ear", "bear", "bare");
+        Play.Click("NextText", 2);
+        Solve("lie", "mile", "lime");
+        Assert.Contains("[ad] show place 2 ", Out(() => Play.Click("NextText", 2)));
+        Assert.Equal(2, AdController.Instance.InterstitialImpressions);
+    }
+
+    [Fact]
+    public void VideoWithNoNetworkShowsToastAndClosesUnrewarded()
+    {
+        Play.Start();
+        BonusWord();
+        Environment.SetEnvironmentVariable("GAME_OFFLINE", "1");
+        Assert.DoesNotContain("[ad]", Out(() => Play.Click("ClaimButton", 0.2f)));
+        Assert.Contains("Toast/text text=\"Check your internet connection\\nand try again\"", Play.Show());
+        Play.Wait(2);
+        Assert.Equal(25, CurrencyController.GetBalance());
+    }
+
+    [Fact]
+    public void NoInterstitialBelowTheLevelGateOrWithAdsRemoved()
+    {
+        Play.Start();
+        Prefs.unlockedLevel = 5;
+        Assert.DoesNotContain("[ad] show place 1 ", Out(() => Play.Restart()));
+        Prefs.unlockedLevel = 8;
+        CUtils.SetRemoveAds(true);
+        Assert.DoesNotContain("[ad] show", Out(() => Play.Restart()));
+        Assert.Equal(0, AdController.Instance.InterstitialImpressions);
+    }
+
+    [Fact]
+    public void LevelCompleteVideoPaysTheCoinsItOffers()
+    {
+        Play.Start();
+        Solve("tea", "eat");
+        int offered = int.Parse(Regex.Match(Play.Show(), @"NextButton/Text text="".*?>(\d+)<").Groups[1].Value);
+        Assert.Contains("[ad] show place 7 ", Out(() => Play.Click("NextButton", 2)));
+        Assert.Equal(offered, CurrencyController.GetBalance());
+    }
+}
