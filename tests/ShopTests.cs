@@ -1,7 +1,8 @@
 // Issue 4: coins, the shop, purchases and promotions.
 using System;
 using System.IO;
-using UnityEngine;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 public class ShopTests
@@ -55,12 +56,9 @@ public class ShopTests
     public void ShopListsTheCatalogueAndARefusedPurchaseChangesNothing()
     {
         OpenShop();
-        string shop = Play.Show();
         Assert.Equal(PurchaseEntranceType.CoinNotEnough_Hint, Purchaser.instance.purchaseEntranceType);
-        foreach (string row in new[] { "1200\".*\n.*\n.*50%\".*\n.*\"\\$ 1.99", "600\".*\n.*\n.*\"\\$ 0.99", "1500\".*\n.*\n.*20% extra\".*\n.*\"\\$ 1.99", "3500\".*\n.*\n.*30% extra\".*\n.*\"\\$ 4.99" })
-        {
-            Assert.Matches("ShopItem\\(Clone\\)/coinNum text=\"" + row, shop);
-        }
+        string rows = string.Join("|", Regex.Matches(Play.Show(), "ShopItem\\(Clone\\)/\\w+ text=\"([^\"]*)\"").Select(m => m.Groups[1].Value));
+        Assert.Equal("1200|50%|$ 1.99|600|$ 0.99|1500|20% extra|$ 1.99|3500|30% extra|$ 4.99", rows);
         string printed = Printed(() => Play.Click("BuyButton"));
         Assert.Contains("[store] purchase coins_3500 -> refused", printed);
         Assert.True(Play.Shown("PurchaseFailure(Clone)"));

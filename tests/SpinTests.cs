@@ -2,7 +2,6 @@
 using System;
 using System.IO;
 using EventCenters;
-using UnityEngine;
 using Xunit;
 
 public class SpinTests
@@ -184,9 +183,9 @@ public class SpinTests
     {
         Play.Start();
         WrongWords();
-        LevelTests.Enter("AET");
+        Play.Wait(5);
         Assert.True(Spin.instance.show);
-        Play.Wait(6);
+        Play.Wait(2);
         Assert.False(Spin.instance.show);
         Assert.Equal(622, Spin.instance.transform.localPosition.x);
         Assert.Equal(0, WordRegion.instance.MWordWrongCount);
