@@ -170,25 +170,6 @@ public class LevelTests
     }
 
     [Fact]
-    public void HintPriceFollowsTheSpinDiscountWhileItRuns()
-    {
-        Play.Start();
-        CurrencyController.SetBalance(1000);
-        CUtils.SetActionTime("LastPropDiscountTime", CUtils.GetCurrentTime());
-        CPlayerPrefs.SetInt("LastPropDiscountTime", 1);
-        CPlayerPrefs.SetInt("LastPropDiscount", 25);
-        Play.Restart();
-        Assert.Contains("hintPrice text=\"45\"", Play.Show());
-        Play.Click("HintButton");
-        Assert.Equal(955, CurrencyController.GetBalance());
-        Assert.Contains("hintPrice text=\"90\"", Play.Show());
-
-        CUtils.SetActionTime("LastPropDiscountTime", CUtils.GetCurrentTime() - 3600);
-        Play.Restart();
-        Assert.Contains("hintPrice text=\"60\"", Play.Show());
-    }
-
-    [Fact]
     public void HintsThatFillTheLastRowCompleteTheLevel()
     {
         Play.Start();

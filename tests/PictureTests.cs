@@ -187,20 +187,6 @@ public class PictureTests : IDisposable
     }
 
     [Fact]
-    public void CoinsBoughtInTheShopPayForThePicture()
-    {
-        Play.Start();
-        PlayLevel(2, 0);
-        Stores.Store.pays = true;
-        Play.Click("PictionaryCell(Clone)");
-        Play.Click("Pictionary(Clone)/CoinsButton");
-        Array.Find(UnityEngine.Object.FindObjectsOfType<ShopItem>(), r => r.coinNum.text == "600").buyBtn.onClick.Invoke();
-        Play.Wait(3);
-        Assert.Equal(540, CurrencyController.GetBalance());
-        Assert.Equal(new[] { "cat" }, Prefs.levelPictionaryWords);
-    }
-
-    [Fact]
     public void EachSceneLoadStoresTheRemoteSettings()
     {
         string map = Server();

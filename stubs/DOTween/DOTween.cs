@@ -12,7 +12,7 @@ namespace DG.Tweening
     public delegate void DOSetter<in T>(T pNewValue);
 
     public enum Ease { Linear, InSine, OutSine, InCubic, OutCubic, OutQuart, OutBack, OutBounce }
-    public enum LoopType { Restart, Incremental }
+    public enum LoopType { Incremental }
     public enum PathType { Linear }
     public enum PathMode { Full3D }
     public enum RotateMode { Fast }

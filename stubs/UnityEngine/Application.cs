@@ -8,20 +8,13 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
         Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16
+        LinuxPlayer = 13
     }
 
     public enum NetworkReachability
     {
         NotReachable,
-        ReachableViaCarrierDataNetwork,
         ReachableViaLocalAreaNetwork
     }
 
@@ -69,11 +62,8 @@ namespace UnityEngine
             return typeof(T) == typeof(string) ? (T)(object)"0" : default(T);
         }
 
-        public void Call(string methodName, params object[] args) => Device<object>(methodName, args);
-        public T Call<T>(string methodName, params object[] args) => Device<T>(methodName, args);
         public void CallStatic(string methodName, params object[] args) => Device<object>(methodName, args);
         public T CallStatic<T>(string methodName, params object[] args) => Device<T>(methodName, args);
-        public T Get<T>(string fieldName) => Device<T>(fieldName, null);
         public T GetStatic<T>(string fieldName) => Device<T>(fieldName, null);
         public void Dispose() { }
     }

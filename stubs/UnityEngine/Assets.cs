@@ -69,9 +69,7 @@ namespace UnityEngine
         }
 
         public void SetVector(string name, Vector4 value) { vectors[name] = value; }
-        public Vector4 GetVector(string name) => vectors.TryGetValue(name, out var v) ? v : Vector4.zero;
         public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) => floats.TryGetValue(name, out var f) ? f : 0f;
         public void SetColor(string name, Color value) { colors[name] = value; }
         public Color GetColor(string name) => colors.TryGetValue(name, out var c) ? c : Color.white;
     }

@@ -25,11 +25,6 @@ namespace UnityEngine
             if (!template) Engine.objects.Add(this);
         }
 
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
-
         public Transform transform => m_Transform;
 
         public GameObject gameObject => this;
@@ -116,16 +111,6 @@ namespace UnityEngine
             if (!includeInactive && !g.activeInHierarchy) return;
             list.AddRange(g.GetComponents<T>());
             foreach (Transform child in g.m_Transform.children) Collect(child.go, includeInactive, list);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = m_Transform; t != null; t = t.parentRaw)
-            {
-                T c = t.go.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default(T);
         }
 
         public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);

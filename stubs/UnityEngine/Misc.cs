@@ -7,15 +7,12 @@ namespace UnityEngine
     public static class Time
     {
         internal const float FrameSeconds = 1f / 30f;
-        internal static double timeValue, unscaledValue;
+        internal static double timeValue;
 
         public static float deltaTime { get; internal set; } = FrameSeconds;
         public static float unscaledDeltaTime { get; internal set; } = FrameSeconds;
         public static float time => (float)timeValue;
         public static double timeAsDouble => timeValue;
-        public static float unscaledTime => (float)unscaledValue;
-        public static double unscaledTimeAsDouble => unscaledValue;
-        public static float realtimeSinceStartup => (float)unscaledValue;
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; internal set; }
@@ -25,13 +22,12 @@ namespace UnityEngine
             frameCount++;
             unscaledDeltaTime = FrameSeconds;
             deltaTime = FrameSeconds * timeScale;
-            unscaledValue += FrameSeconds;
             timeValue += deltaTime;
         }
 
         internal static void Reset()
         {
-            timeValue = unscaledValue = 0;
+            timeValue = 0;
             frameCount = 0;
             timeScale = 1f;
             fixedDeltaTime = 0.02f;
@@ -41,10 +37,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None, Backspace, Tab, Return, Escape, Space, Delete, Menu,
-        UpArrow, DownArrow, LeftArrow, RightArrow,
-        Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
+        Escape
     }
 
     public static class Input
@@ -68,15 +61,9 @@ namespace UnityEngine
         private static string Text(object message) => message == null ? "Null" : message.ToString();
 
         public static void Log(object message) => Console.Error.WriteLine(Text(message));
-        public static void Log(object message, Object context) => Log(message);
         public static void LogWarning(object message) => Console.Error.WriteLine("[warning] " + Text(message));
-        public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Console.Error.WriteLine("[error] " + Text(message));
-        public static void LogError(object message, Object context) => LogError(message);
         public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
-        public static void LogException(Exception exception) => Console.Error.WriteLine("[error] " + exception);
     }
 
     public static class SystemInfo

@@ -30,8 +30,6 @@ namespace UnityEngine
 
         public static bool operator !=(Object a, Object b) => !(a == b);
 
-        public static implicit operator bool(Object o) => Alive(o);
-
         public override bool Equals(object other)
         {
             if (other == null) return !Alive(this);
@@ -45,9 +43,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null, false);
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Clone(original, parent, false);
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-            => (T)Engine.Clone(original, parent, worldPositionStays);
 
         public static void Destroy(Object obj) => Destroy(obj, 0f);
 
@@ -95,15 +90,10 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
 
         public void SendMessage(string methodName) => go.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
-        public void SendMessage(string methodName, object value, SendMessageOptions options) => go.SendMessage(methodName, value, options);
     }
 
     public class Behaviour : Component
@@ -142,21 +132,14 @@ namespace UnityEngine
     [Flags]
     public enum HideFlags
     {
-        None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
         DontSaveInEditor = 4,
-        NotEditable = 8,
         DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
         HideAndDontSave = 61
     }
 
     public enum SendMessageOptions
     {
-        RequireReceiver,
-        DontRequireReceiver
+        RequireReceiver
     }
 
     [AttributeUsage(AttributeTargets.Field)]

@@ -4,10 +4,7 @@ namespace UnityEngine
     public enum ParticleSystemGradientMode
     {
         Color,
-        Gradient,
-        TwoColors,
-        TwoGradients,
-        RandomColor
+        TwoColors
     }
 
     public class ParticleSystemRenderer : Renderer
@@ -31,8 +28,6 @@ namespace UnityEngine
         private float m_ShapeAngle = 25f;
         private float m_ShapeRadius = 1f;
         private bool m_IsPlaying;
-
-        public bool isPlaying => m_IsPlaying;
 
         public MainModule main => new MainModule(this);
         public EmissionModule emission => new EmissionModule(this);
@@ -61,12 +56,6 @@ namespace UnityEngine
 
             public MinMaxCurve(float constant) { constantMin = constant; constantMax = constant; }
             public MinMaxCurve(float min, float max) { constantMin = min; constantMax = max; }
-
-            public float constant
-            {
-                get { return constantMax; }
-                set { constantMin = value; constantMax = value; }
-            }
 
             public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
         }

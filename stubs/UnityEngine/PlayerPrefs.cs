@@ -69,19 +69,9 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) => Set(d => d.ints, key, value);
-        public static void SetFloat(string key, float value) => Set(d => d.floats, key, value);
         public static void SetString(string key, string value) => Set(d => d.strings, key, value ?? "");
         public static int GetInt(string key) => Get(d => d.ints, key, 0);
-        public static int GetInt(string key, int defaultValue) => Get(d => d.ints, key, defaultValue);
-        public static float GetFloat(string key) => Get(d => d.floats, key, 0f);
-        public static float GetFloat(string key, float defaultValue) => Get(d => d.floats, key, defaultValue);
         public static string GetString(string key) => Get(d => d.strings, key, "");
-        public static string GetString(string key, string defaultValue) => Get(d => d.strings, key, defaultValue);
-
-        public static bool HasKey(string key)
-        {
-            lock (gate) return Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
-        }
 
         public static void DeleteKey(string key)
         {

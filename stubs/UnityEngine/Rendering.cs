@@ -25,7 +25,6 @@ namespace UnityEngine
         private float m_Alpha = 1f;
 
         public void SetAlpha(float alpha) { m_Alpha = alpha; }
-        public float GetAlpha() => m_Alpha;
     }
 
     public class Renderer : Component
@@ -72,11 +71,7 @@ namespace UnityEngine
 
     public enum WrapMode
     {
-        Once = 1,
-        Loop = 2,
-        PingPong = 4,
-        Default = 0,
-        ClampForever = 8
+        Loop = 2
     }
 
     public class Animation : Behaviour

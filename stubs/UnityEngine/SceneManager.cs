@@ -6,8 +6,7 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode
     {
-        Single,
-        Additive
+        Single
     }
 
     public struct Scene
@@ -20,7 +19,6 @@ namespace UnityEngine.SceneManagement
 
         public int buildIndex { get; }
         public string name { get; }
-        public bool IsValid() => name != null;
 
         public static bool operator ==(Scene a, Scene b) => a.buildIndex == b.buildIndex && a.name == b.name;
         public static bool operator !=(Scene a, Scene b) => !(a == b);
@@ -37,8 +35,6 @@ namespace UnityEngine.SceneManagement
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
         // Stand-in extra: the code that builds the scene's objects, as the scene file would.
-        public static void RegisterScene(int buildIndex, Action builder) => RegisterScene(buildIndex, "Scene" + buildIndex, builder);
-
         public static void RegisterScene(int buildIndex, string name, Action builder)
             => scenes[buildIndex] = new KeyValuePair<string, Action>(name, builder);
 
@@ -46,19 +42,6 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetSceneByBuildIndex(int buildIndex)
             => scenes.TryGetValue(buildIndex, out var s) ? new Scene(buildIndex, s.Key) : default(Scene);
-
-        public static void LoadScene(string sceneName)
-        {
-            foreach (var s in scenes)
-            {
-                if (s.Value.Key == sceneName)
-                {
-                    LoadScene(s.Key);
-                    return;
-                }
-            }
-            Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been registered.");
-        }
 
         public static void LoadScene(int sceneBuildIndex)
         {

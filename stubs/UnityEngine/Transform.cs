@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public enum Space
     {
-        World,
         Self
     }
 
@@ -65,10 +64,6 @@ namespace UnityEngine
             }
         }
 
-        public int childCount => children.Count;
-
-        public Transform GetChild(int index) => children[index];
-
         public void SetParent(Transform p) => SetParent(p, true);
 
         public void SetParent(Transform p, bool worldPositionStays)
@@ -113,13 +108,6 @@ namespace UnityEngine
                 t = next;
             }
             return t;
-        }
-
-        public void SetAsLastSibling()
-        {
-            if (parentRaw == null) return;
-            parentRaw.children.Remove(this);
-            parentRaw.children.Add(this);
         }
 
         public void Rotate(Vector3 eulers) => localEulerAngles = m_LocalEuler + eulers;

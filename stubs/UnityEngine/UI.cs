@@ -5,20 +5,9 @@ namespace UnityEngine
 {
     public class RectOffset
     {
-        public int left;
-        public int right;
         public int top;
-        public int bottom;
 
         public RectOffset() { }
-
-        public RectOffset(int left, int right, int top, int bottom)
-        {
-            this.left = left;
-            this.right = right;
-            this.top = top;
-            this.bottom = bottom;
-        }
     }
 }
 
@@ -51,8 +40,6 @@ namespace UnityEngine.UI
         public enum Type
         {
             Simple,
-            Sliced,
-            Tiled,
             Filled
         }
 

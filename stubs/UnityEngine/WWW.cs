@@ -15,8 +15,6 @@ namespace UnityEngine
 
         public void AddField(string fieldName, string value) => fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
 
-        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
-
         public void AddBinaryData(string fieldName, byte[] contents) => AddBinaryData(fieldName, contents, "file.dat", "application/octet-stream");
 
         public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)

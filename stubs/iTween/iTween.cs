@@ -10,7 +10,7 @@ using UnityEngine.UI;
 public static class iTween
 {
     public enum EaseType { linear, easeOutBounce, easeInOutExpo, easeOutElastic }
-    public enum LoopType { none, loop }
+    public enum LoopType { loop }
     public enum NamedValueColor { _Color }
 
     // The hash seen with case-insensitive keys; unknown keys are simply never read.

@@ -455,7 +455,7 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            Coroutine co = new Coroutine { owner = owner, root = routine };
+            Coroutine co = new Coroutine { owner = owner };
             co.stack.Push(routine);
             coroutines.Add(co);
             Step(co);
@@ -502,7 +502,6 @@ namespace UnityEngine
                 co.waitFrame = Time.frameCount;
                 co.waitPhase = phase;
                 if (y is WaitForSeconds w) co.until = Time.timeAsDouble + w.seconds;
-                else if (y is WaitForSecondsRealtime r) co.until = Time.unscaledTimeAsDouble + r.seconds;
                 return;
             }
         }
@@ -515,7 +514,6 @@ namespace UnityEngine
             switch (y)
             {
                 case WaitForSeconds _: return Time.timeAsDouble >= co.until - 1e-6;
-                case WaitForSecondsRealtime _: return Time.unscaledTimeAsDouble >= co.until - 1e-6;
                 case Coroutine c: return c.done;
                 case CustomYieldInstruction cy: return !cy.keepWaiting;
                 default: return true;

@@ -108,24 +108,6 @@ namespace UnityEngine
             lock (exceptions) exceptions.Clear();
         }
 
-        // Stand-in extra: turns an object built in code (inactive, never awoken) into a prefab: out of the scene, never awoken,
-        // active when instantiated.
-        public static T MakePrefab<T>(T obj) where T : Object
-        {
-            GameObject root = obj as GameObject ?? (obj as Component)?.gameObject;
-            var all = new List<GameObject>();
-            Engine.Hierarchy(root, all);
-            root.transform.SetParent(null, false);
-            foreach (GameObject g in all)
-            {
-                g.template = true;
-                Engine.objects.Remove(g);
-                Engine.components.RemoveAll(c => c.gameObject == g);
-            }
-            root.activeSelfFlag = true;
-            return obj;
-        }
-
         public static GameObject Find(string pathOrName) => Engine.FindActive(pathOrName);
 
         public static void Key(KeyCode k) => Input.pending.Add(k);
