@@ -36,7 +36,7 @@ public class GuideTests
         Play.Restart();
         Play.Click("PlayButton", 2);
         Assert.True(Play.Shown("Letter_R"));
-        Assert.Empty(WordRegion.instance.GetLineWords().Where(l => Item(l, "Butterfly") != null));
+        Assert.DoesNotContain(WordRegion.instance.GetLineWords(), l => Item(l, "Butterfly") != null);
         Assert.False(Play.Shown("ButterFlyCoinGuideBehaviour(Clone)"));
     }
 
