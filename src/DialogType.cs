@@ -21,7 +21,5 @@ public enum DialogType
     Shop,
     PurchaseSuccess,
     PurchaseFailure,
-    PurchaseNoNetwork,
-    QuitGame,
-    Ok
+    PurchaseNoNetwork
 }

@@ -34,15 +34,6 @@ public class LineWord : MonoBehaviour
             PlaceCell(cell, i);
             cell.letterString = answer[i].ToString();
             cell.isShown = !empty;
-            if (cell.mPictionaryCell != null)
-            {
-                Destroy(cell.mPictionaryCell.gameObject);
-                cell.mPictionaryCell = null;
-            }
-            if (cell.mLetterScale == Vector3.zero)
-            {
-                cell.mLetterScale = Vector3.one;
-            }
             cell.mLetter.DismissMask();
             cell.mLetter.gameObject.SetActive(false);
             if (!empty)

@@ -8,11 +8,7 @@ public abstract class QMonoSingleton<T> : MonoBehaviour, ISingleton where T : QM
     {
         if (mInstance == null)
         {
-            mInstance = FindObjectOfType<T>();
-            if (mInstance == null)
-            {
-                mInstance = QSingletonCreator.CreateMonoSingleton<T>();
-            }
+            mInstance = QSingletonCreator.CreateMonoSingleton<T>();
         }
         return mInstance;
     }

@@ -6,7 +6,6 @@ public static class Timer
 {
     public class Task
     {
-        public bool isDone;
     }
 
     /// <summary>
@@ -15,15 +14,13 @@ public static class Timer
     /// </summary>
     public static Task Schedule(MonoBehaviour owner, float delaySeconds, Action callback)
     {
-        Task task = new Task();
-        owner.StartCoroutine(Run(task, delaySeconds, callback));
-        return task;
+        owner.StartCoroutine(Run(delaySeconds, callback));
+        return new Task();
     }
 
-    private static IEnumerator Run(Task task, float delaySeconds, Action callback)
+    private static IEnumerator Run(float delaySeconds, Action callback)
     {
         yield return new WaitForSeconds(delaySeconds);
-        task.isDone = true;
         if (callback != null)
         {
             callback();

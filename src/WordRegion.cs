@@ -77,17 +77,17 @@ public class WordRegion : MonoBehaviour
         stepCount = gameLevel.extraSteps;
         ResetLevelState();
 
-        List<string> wordList = CUtils.Sort(BuildList(gameLevel.answers));
-        foreach (string word in BuildList(gameLevel.validWords))
+        List<string> wordList = CUtils.Sort(CUtils.BuildListFromString<string>(gameLevel.answers, '|'));
+        foreach (string word in CUtils.BuildListFromString<string>(gameLevel.validWords, '|'))
         {
             validWords.Add(word.ToUpper());
         }
-        List<string> pictionaryList = BuildList(gameLevel.pictionaryWords);
+        List<string> pictionaryList = CUtils.BuildListFromString<string>(gameLevel.pictionaryWords, '|');
         if (isChallenge || Bravivio.Utils.GetHighestLevel() != Bravivio.Utils.GetCurrentLevel())
         {
             pictionaryList.Clear();
         }
-        List<string> openedWords = new List<string>(Prefs.levelPictionaryWords ?? new string[0]);
+        List<string> openedWords = new List<string>(Prefs.levelPictionaryWords);
 
         List<string> layoutWords = new List<string>();
         foreach (string word in wordList)
@@ -119,12 +119,6 @@ public class WordRegion : MonoBehaviour
             extraProgress.current = CPlayerPrefs.GetInt(EXTRA_WORD_COUNT_KEY, 0);
         }
         MarkSpecialItem();
-    }
-
-    private List<string> BuildList(string text)
-    {
-        List<string> list = string.IsNullOrEmpty(text) ? null : CUtils.BuildListFromString<string>(text, '|');
-        return list ?? new List<string>();
     }
 
     private void ResetLevelState()

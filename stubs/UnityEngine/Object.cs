@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (headless): Object, Component, Behaviour, ScriptableObject, flags and Inspector attributes.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -76,6 +77,8 @@ namespace UnityEngine
     {
         internal GameObject go;
         internal bool filled, awoken, live, started;
+        // Fields a prefab file sets to null: left empty, as in the Inspector.
+        internal HashSet<string> keptNull;
 
         internal virtual bool Enabled => true;
 

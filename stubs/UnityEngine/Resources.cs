@@ -252,6 +252,7 @@ namespace UnityEngine
                     Debug.LogWarning("Resources: " + target.GetType().Name + " has no field " + key);
                     continue;
                 }
+                if (v == null && target is Component held) (held.keptNull = held.keptNull ?? new HashSet<string>()).Add(key);
                 object value = Value(v, f != null ? f.FieldType : p.PropertyType, root);
                 if (f != null) f.SetValue(target, value);
                 else p.SetValue(target, value);

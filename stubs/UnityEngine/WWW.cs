@@ -113,6 +113,12 @@ namespace UnityEngine
                     m_Error = "Cannot resolve destination host";
                     return;
                 }
+                // The player reaches this machine only: GAME_URL_MAP points the game's hosts here.
+                if (!new Uri(target).IsLoopback)
+                {
+                    m_Error = "Cannot connect to " + new Uri(target).Host + ": not mapped to this machine by GAME_URL_MAP";
+                    return;
+                }
                 HttpContent content = form != null ? form.Content() : postData != null ? new ByteArrayContent(postData) : null;
                 if (content != null && form == null) content.Headers.TryAddWithoutValidation("Content-Type", "application/x-www-form-urlencoded");
                 using (HttpRequestMessage request = new HttpRequestMessage(content == null ? HttpMethod.Get : HttpMethod.Post, target) { Content = content })

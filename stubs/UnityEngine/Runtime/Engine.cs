@@ -197,7 +197,7 @@ namespace UnityEngine
             {
                 Type ft = f.FieldType;
                 if (ft != typeof(GameObject) && !Addable(ft)) continue;
-                if (f.GetValue(c) != null) continue;
+                if (f.GetValue(c) != null || (c.keptNull != null && c.keptNull.Contains(f.Name))) continue;
                 bool bare = ft == typeof(GameObject) || ft == typeof(Transform) || ft == typeof(RectTransform);
                 if (!bare && OnAncestor(c.go, ft)) continue;
                 Transform child = c.go.transform.Find(f.Name);
@@ -243,7 +243,11 @@ namespace UnityEngine
             var pairs = new List<KeyValuePair<Component, Component>>();
             GameObject root = CloneTree(src, map, pairs);
             root.name = src.name + "(Clone)";
-            foreach (var p in pairs) CopyFields(p.Key, p.Value, typeof(Component), map);
+            foreach (var p in pairs)
+            {
+                CopyFields(p.Key, p.Value, typeof(Component), map);
+                p.Value.keptNull = p.Key.keptNull;
+            }
             if (parent != null)
             {
                 if (worldPositionStays) root.transform.position = src.transform.position;
