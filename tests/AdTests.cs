@@ -1,35 +1,14 @@
 // Issue 5: rewarded videos, coin rewards and interstitials through AdController.
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
 public class AdTests
 {
-    // What reached the device (stdout: [ad] lines) during the steps.
-    private static string Out(Action steps)
-    {
-        TextWriter stdout = Console.Out;
-        StringWriter writer = new StringWriter();
-        Console.SetOut(writer);
-        try
-        {
-            steps();
-        }
-        finally
-        {
-            Console.SetOut(stdout);
-        }
-        return writer.ToString();
-    }
-
     private static void Solve(params string[] words)
     {
-        foreach (string word in words)
-        {
-            Play.Drag(word.ToUpper().Select(c => "Letter_" + c).ToArray());
-        }
+        LevelTests.Enter(Array.ConvertAll(words, w => w.ToUpper()));
         Play.Wait(8);
     }
 
@@ -51,7 +30,7 @@ public class AdTests
     public void FreeCoinsButtonPlaysVideoAndCreditsCoins()
     {
         Play.Start();
-        Assert.Contains("[ad] show place 4 ", Out(() => Play.Click("FreeCoinsButton", 0.2f)));
+        Assert.Contains("[ad] show place 4 ", Play.Printed(() => Play.Click("FreeCoinsButton", 0.2f)));
         Assert.True(Play.Shown("CoinsReward(Clone)"));
         Assert.InRange(CurrencyController.GetBalance(), 45, 75);
         Assert.False(Play.Shown("FreeCoinsButton"));
@@ -70,7 +49,7 @@ public class AdTests
         Play.Restart();
         BonusWord();
         Assert.Contains("Get 3x coins", Play.Show());
-        Assert.Contains("[ad] show place 5 ", Out(() => Play.Click("ClaimButton", 2)));
+        Assert.Contains("[ad] show place 5 ", Play.Printed(() => Play.Click("ClaimButton", 2)));
         Assert.Equal(25 + 75, CurrencyController.GetBalance());
     }
 
@@ -81,7 +60,7 @@ public class AdTests
         Prefs.unlockedLevel = 1;
         Play.Restart();
         Play.Click("FreeGiftButton");
-        Assert.Contains("[ad] show place 6 ", Out(() => Play.Click("WatchButton")));
+        Assert.Contains("[ad] show place 6 ", Play.Printed(() => Play.Click("WatchButton")));
         Assert.Equal(200, CurrencyController.GetBalance());
         Assert.True(Prefs.IsFirstRewarded);
         Assert.False(Play.Shown("FreeGiftButton"));
@@ -92,13 +71,13 @@ public class AdTests
     {
         Play.Start();
         Prefs.unlockedLevel = 8;
-        Assert.Contains("[ad] show place 1 ", Out(() => Play.Restart()));
+        Assert.Contains("[ad] show place 1 ", Play.Printed(() => Play.Restart()));
         Assert.Equal(1, AdController.Instance.InterstitialImpressions);
         Play.Click("PlayButton", 2);
         Solve("bar", "ear", "bear", "bare");
         Play.Click("NextText", 2);
         Solve("lie", "mile", "lime");
-        Assert.Contains("[ad] show place 2 ", Out(() => Play.Click("NextText", 2)));
+        Assert.Contains("[ad] show place 2 ", Play.Printed(() => Play.Click("NextText", 2)));
         Assert.Equal(2, AdController.Instance.InterstitialImpressions);
     }
 
@@ -108,7 +87,7 @@ public class AdTests
         Play.Start();
         BonusWord();
         Environment.SetEnvironmentVariable("GAME_OFFLINE", "1");
-        Assert.DoesNotContain("[ad]", Out(() => Play.Click("ClaimButton", 0.2f)));
+        Assert.DoesNotContain("[ad]", Play.Printed(() => Play.Click("ClaimButton", 0.2f)));
         Assert.Contains("Toast/text text=\"Check your internet connection\\nand try again\"", Play.Show());
         Play.Wait(2);
         Assert.Equal(25, CurrencyController.GetBalance());
@@ -119,10 +98,10 @@ public class AdTests
     {
         Play.Start();
         Prefs.unlockedLevel = 5;
-        Assert.DoesNotContain("[ad] show place 1 ", Out(() => Play.Restart()));
+        Assert.DoesNotContain("[ad] show place 1 ", Play.Printed(() => Play.Restart()));
         Prefs.unlockedLevel = 8;
         CUtils.SetRemoveAds(true);
-        Assert.DoesNotContain("[ad] show", Out(() => Play.Restart()));
+        Assert.DoesNotContain("[ad] show", Play.Printed(() => Play.Restart()));
         Assert.Equal(0, AdController.Instance.InterstitialImpressions);
     }
 
@@ -132,7 +111,7 @@ public class AdTests
         Play.Start();
         Solve("tea", "eat");
         int offered = int.Parse(Regex.Match(Play.Show(), @"NextButton/Text text="".*?>(\d+)<").Groups[1].Value);
-        Assert.Contains("[ad] show place 7 ", Out(() => Play.Click("NextButton", 2)));
+        Assert.Contains("[ad] show place 7 ", Play.Printed(() => Play.Click("NextButton", 2)));
         Assert.Equal(offered, CurrencyController.GetBalance());
     }
 }

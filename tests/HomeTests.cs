@@ -7,23 +7,6 @@ using Xunit;
 
 public class HomeTests
 {
-    // What reached the device (stdout: [device]/[ad] lines) during the steps.
-    private static string Out(Action steps)
-    {
-        TextWriter stdout = Console.Out;
-        StringWriter writer = new StringWriter();
-        Console.SetOut(writer);
-        try
-        {
-            steps();
-        }
-        finally
-        {
-            Console.SetOut(stdout);
-        }
-        return writer.ToString();
-    }
-
     // A returning player on the home screen, furthest level `level` of sub-world 0.
     private static void Home(int level, params string[] settings)
     {
@@ -34,10 +17,7 @@ public class HomeTests
 
     private static void Solve(params string[] words)
     {
-        foreach (string word in words)
-        {
-            Play.Drag(word.ToUpper().Select(c => "Letter_" + c).ToArray());
-        }
+        LevelTests.Enter(Array.ConvertAll(words, w => w.ToUpper()));
         Play.Wait(8);
     }
 
@@ -62,7 +42,7 @@ public class HomeTests
         Play.Click("CloseButton");
         Play.Click("MenuButton");
         Assert.Contains("SideMenu/Items/RateButton", Play.Show());
-        Assert.Contains("[device] open market://details?id=", Out(() => Play.Click("RateButton")));
+        Assert.Contains("[device] open market://details?id=", Play.Printed(() => Play.Click("RateButton")));
         Assert.True(CUtils.IsGameRated());
         Play.Click("MenuButton");
         Assert.DoesNotContain("RateButton", Play.Show());
@@ -73,7 +53,7 @@ public class HomeTests
         Play.Click("NoAdsButton");
         Assert.Contains("promoteTitle text=\"RemoveAds\"", Play.Show());
         Play.Click("CloseButton");
-        Assert.Contains("AndroidMethodUtils.OpenFeedbackPage(support@example.com", Out(() => Play.Click("FeedbackButton")));
+        Assert.Contains("AndroidMethodUtils.OpenFeedbackPage(support@example.com", Play.Printed(() => Play.Click("FeedbackButton")));
     }
 
     [Fact]
@@ -108,8 +88,8 @@ public class HomeTests
         Assert.Contains("promoteTitle text=\"RemoveAds\"", Play.Show());
         Play.Click("CloseButton");
         Play.Click("MenuButton");
-        Assert.DoesNotContain("[device] share", Out(() => Play.Click("AskFriendButton", 0.3f)));
-        Assert.Contains("[device] share screenshot", Out(() => Play.Wait(0.2f)));
+        Assert.DoesNotContain("[device] share", Play.Printed(() => Play.Click("AskFriendButton", 0.3f)));
+        Assert.Contains("[device] share screenshot", Play.Printed(() => Play.Wait(0.2f)));
         Play.Click("MenuButton");
         Play.Click("QuitButton");
         Assert.Equal((int)Const.SceneIndex.HOME_SCENE, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
@@ -126,7 +106,7 @@ public class HomeTests
         Assert.False(Play.Shown("NextButton"));
         Play.Click("YesButton");
         Assert.True(Play.Shown("RateUs(Clone)"));
-        Assert.Contains("[device] open market://details?id=", Out(() => Play.Click("YesButton")));
+        Assert.Contains("[device] open market://details?id=", Play.Printed(() => Play.Click("YesButton")));
         Assert.True(CUtils.IsGameRated());
         Assert.True(Play.Shown("NextButton"));
     }
@@ -149,7 +129,7 @@ public class HomeTests
         Prefs.freeGiftProcess = 3;
         Play.Click("GiftProgressButton");
         Play.Click("ClaimButton", 0.2f);
-        Assert.Contains("[ad] show place 5 ", Out(() => Play.Click("ClaimButton", 2)));
+        Assert.Contains("[ad] show place 5 ", Play.Printed(() => Play.Click("ClaimButton", 2)));
         Assert.Equal(100 + 150, CurrencyController.GetBalance());
         Prefs.freeGiftProcess = 10;
         Play.Click("GiftProgressButton");
@@ -165,12 +145,12 @@ public class HomeTests
     public void PauseSchedulesTheDailySpinReminderOnAndroidOnly()
     {
         Home(1, "GAME_PLATFORM=Android");
-        string device = Out(() => HeadlessPlayer.Pause(true));
+        string device = Play.Printed(() => HeadlessPlayer.Pause(true));
         Assert.Contains("UnityNotificationManager.CancelNotification(2)", device);
         Assert.Contains("UnityNotificationManager.SetNotification(True, 64800000, 2, 1200000,", device);
-        Assert.Contains("UnityNotificationManager.SetNotification(", Out(() => Application.Quit()));
+        Assert.Contains("UnityNotificationManager.SetNotification(", Play.Printed(() => Application.Quit()));
         Play.Start(false);
-        Assert.DoesNotContain("[device]", Out(() => { HeadlessPlayer.Pause(true); HeadlessPlayer.Pause(false); Application.Quit(); }));
+        Assert.DoesNotContain("[device]", Play.Printed(() => { HeadlessPlayer.Pause(true); HeadlessPlayer.Pause(false); Application.Quit(); }));
         Play.NoExceptions();
     }
 
@@ -182,7 +162,7 @@ public class HomeTests
         Solve("hat", "has", "hats");
         Play.Click("NoButton");
         Assert.True(Play.Shown("RateFeedback(Clone)"));
-        Assert.Contains("AndroidMethodUtils.OpenFeedbackPage(", Out(() => Play.Click("YesButton")));
+        Assert.Contains("AndroidMethodUtils.OpenFeedbackPage(", Play.Printed(() => Play.Click("YesButton")));
         Assert.False(CUtils.IsGameRated());
         Assert.True(Play.Shown("NextButton"));
 
@@ -229,7 +209,7 @@ public class HomeTests
     public void NoReminderForANewPlayerAndEscapeClosesADialogBeforeAskingToQuit()
     {
         Play.Start(true, "GAME_PLATFORM=Android");
-        Assert.DoesNotContain("SetNotification", Out(() => HeadlessPlayer.Pause(true)));
+        Assert.DoesNotContain("SetNotification", Play.Printed(() => HeadlessPlayer.Pause(true)));
         HeadlessPlayer.Pause(false);
 
         Home(1);

@@ -77,6 +77,23 @@ public static class Play
         Wait(wait);
     }
 
+    /// <summary>What the device stand-ins print (standard output) while the steps run.</summary>
+    public static string Printed(Action steps)
+    {
+        TextWriter stdout = Console.Out;
+        StringWriter printed = new StringWriter();
+        Console.SetOut(printed);
+        try
+        {
+            steps();
+        }
+        finally
+        {
+            Console.SetOut(stdout);
+        }
+        return printed.ToString();
+    }
+
     public static string Show()
     {
         return HeadlessPlayer.Show();

@@ -1,6 +1,5 @@
 // Issue 4: coins, the shop, purchases and promotions.
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -20,23 +19,6 @@ public class ShopTests
     {
         Array.Find(UnityEngine.Object.FindObjectsOfType<ShopItem>(), r => r.coinNum.text == coins).buyBtn.onClick.Invoke();
         Play.Wait(1);
-    }
-
-    // What the device stand-ins print while the steps run.
-    private static string Printed(Action steps)
-    {
-        TextWriter stdout = Console.Out;
-        StringWriter printed = new StringWriter();
-        Console.SetOut(printed);
-        try
-        {
-            steps();
-        }
-        finally
-        {
-            Console.SetOut(stdout);
-        }
-        return printed.ToString();
     }
 
     [Fact]
@@ -59,7 +41,7 @@ public class ShopTests
         Assert.Equal(PurchaseEntranceType.CoinNotEnough_Hint, Purchaser.instance.purchaseEntranceType);
         string rows = string.Join("|", Regex.Matches(Play.Show(), "ShopItem\\(Clone\\)/\\w+ text=\"([^\"]*)\"").Select(m => m.Groups[1].Value));
         Assert.Equal("1200|50%|$ 1.99|600|$ 0.99|1500|20% extra|$ 1.99|3500|30% extra|$ 4.99", rows);
-        string printed = Printed(() => Play.Click("BuyButton"));
+        string printed = Play.Printed(() => Play.Click("BuyButton"));
         Assert.Contains("[store] purchase coins_3500 -> refused", printed);
         Assert.True(Play.Shown("PurchaseFailure(Clone)"));
         Assert.Equal(0, CurrencyController.GetBalance());
@@ -84,7 +66,7 @@ public class ShopTests
     {
         OpenShop();
         Stores.Store.pays = true;
-        Assert.Contains("[store] purchase coins_3500 -> paid", Printed(() => Play.Click("BuyButton")));
+        Assert.Contains("[store] purchase coins_3500 -> paid", Play.Printed(() => Play.Click("BuyButton")));
         Assert.Contains("PurchaseSuccess(Clone)/coinNum text=\"3500Coins\"", Play.Show());
         Assert.Equal(3500, CurrencyController.GetBalance());
     }
@@ -130,7 +112,7 @@ public class ShopTests
         Play.Restart();
         Assert.Contains("Promote(Clone)/BuyButton/Text text=\"$ 1.99\"", Play.Show());
         Assert.Contains("Promote(Clone)/Discount/Text text=\"50%\"", Play.Show());
-        Assert.Contains("[store] purchase starter_pack -> refused", Printed(() => Play.Click("Promote(Clone)/BuyButton")));
+        Assert.Contains("[store] purchase starter_pack -> refused", Play.Printed(() => Play.Click("Promote(Clone)/BuyButton")));
         Play.Click("PurchaseFailure(Clone)/OkButton");
         Play.Click("Promote(Clone)/CloseButton");
         Assert.False(Play.Shown("Promote(Clone)"));
@@ -144,7 +126,7 @@ public class ShopTests
         Play.Click("MenuButton");
         Play.Click("GameMenu(Clone)/RemoveAdsButton");
         Assert.Equal(PromoteType.RemoveAds, PromoteController.instance.nowPromote.type);
-        Assert.Contains("[store] purchase remove_ads -> refused", Printed(() => Play.Click("Promote(Clone)/BuyButton")));
+        Assert.Contains("[store] purchase remove_ads -> refused", Play.Printed(() => Play.Click("Promote(Clone)/BuyButton")));
         Assert.True(Play.Shown("PurchaseFailure(Clone)"));
         Play.Click("PurchaseFailure(Clone)/CloseButton");
         Play.Click("Promote(Clone)/CloseButton");
@@ -161,7 +143,7 @@ public class ShopTests
     {
         OpenShop();
         Play.Click("Shop(Clone)/CloseButton");
-        Assert.Contains("[ad] show", Printed(() => Play.Click("RewardedVideo(Clone)/WatchButton", 0.1f)));
+        Assert.Contains("[ad] show", Play.Printed(() => Play.Click("RewardedVideo(Clone)/WatchButton", 0.1f)));
         int coins = CurrencyController.GetBalance();
         Assert.InRange(coins, 45, 75);
         Assert.Contains("CoinsReward(Clone)/coinsText text=\"" + coins + "\"", Play.Show());
@@ -172,7 +154,7 @@ public class ShopTests
     {
         Play.Start(true, "GAME_OFFLINE=1");
         Play.Click("HintButton");
-        Assert.DoesNotContain("[store]", Printed(() => Play.Click("BuyButton")));
+        Assert.DoesNotContain("[store]", Play.Printed(() => Play.Click("BuyButton")));
         Assert.True(Play.Shown("PurchaseNoNetwork(Clone)"));
         Assert.False(Play.Shown("PurchaseFailure(Clone)"));
     }

@@ -1,6 +1,5 @@
 // Issue 6: the daily spinner and the lucky spin.
 using System;
-using System.IO;
 using EventCenters;
 using Xunit;
 
@@ -35,22 +34,6 @@ public class SpinTests
         WrongWords();
         Play.Click("SpinButton");
         Land("WrongWordSpinner", EventMsg.CONTROLL_LUCKYSPIN, angle);
-    }
-
-    private static string Printed(Action steps)
-    {
-        TextWriter stdout = Console.Out;
-        StringWriter printed = new StringWriter();
-        Console.SetOut(printed);
-        try
-        {
-            steps();
-        }
-        finally
-        {
-            Console.SetOut(stdout);
-        }
-        return printed.ToString();
     }
 
     [Fact]
@@ -88,7 +71,7 @@ public class SpinTests
     {
         ReturningPlayer(1);
         Land("DailySpinner", "controlldailyspin", 70);
-        Assert.Contains("[ad] show place 5", Printed(() => Play.Click("DailySpinner(Clone)/WatchButton")));
+        Assert.Contains("[ad] show place 5", Play.Printed(() => Play.Click("DailySpinner(Clone)/WatchButton")));
         Land("DailySpinner", "controlldailyspin", 70);
         Assert.Equal(160, CurrencyController.GetBalance());
         Assert.False(Play.Shown("DailySpinner(Clone)/WatchButton"));
@@ -109,7 +92,7 @@ public class SpinTests
         string show = Play.Show();
         Assert.Contains("rewardContent/CoinsReward(Clone)/coinsText text=\"20\"", show);
         Assert.Matches("WatchButton/Text text=\".*Get 4x coins.* 80\"", show);
-        Assert.Contains("[ad] show place 8", Printed(() => Play.Click("WrongWordSpinner(Clone)/WatchButton")));
+        Assert.Contains("[ad] show place 8", Play.Printed(() => Play.Click("WrongWordSpinner(Clone)/WatchButton")));
         Assert.Equal(80, CurrencyController.GetBalance());
     }
 
@@ -123,7 +106,7 @@ public class SpinTests
         Assert.Equal("T", LevelTests.Row(0));
         OpenLuckySpin(60);
         Assert.Contains("VideoHintReward(Clone)", Play.Show());
-        Assert.Contains("[ad] show place 8", Printed(() => Play.Click("WrongWordSpinner(Clone)/ClaimButton")));
+        Assert.Contains("[ad] show place 8", Play.Printed(() => Play.Click("WrongWordSpinner(Clone)/ClaimButton")));
         Assert.Equal("TE", LevelTests.Row(0));
         Assert.Equal(0, CurrencyController.GetBalance());
     }
@@ -134,7 +117,7 @@ public class SpinTests
         Play.Start();
         OpenLuckySpin(300);
         Assert.Contains("BuyCoinReward(Clone)/numText text=\"600\"", Play.Show());
-        Assert.Contains("[store] purchase lucky_spin_600 -> refused", Printed(() => Play.Click("WrongWordSpinner(Clone)/ClaimButton")));
+        Assert.Contains("[store] purchase lucky_spin_600 -> refused", Play.Printed(() => Play.Click("WrongWordSpinner(Clone)/ClaimButton")));
         Assert.True(Play.Shown("PurchaseFailure(Clone)"));
         Assert.Equal(0, CurrencyController.GetBalance());
     }
