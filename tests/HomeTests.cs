@@ -8,7 +8,8 @@ using Xunit;
 public class HomeTests
 {
     // A returning player on the home screen, furthest level `level` of sub-world 0.
-    private static void Home(int level, params string[] settings)
+    // A returning player whose saved furthest level is sub-world 0's level: the home screen.
+    internal static void Home(int level, params string[] settings)
     {
         Play.Start();
         Prefs.unlockedLevel = level;

@@ -12,9 +12,7 @@ public class LevelTests
     // A returning player whose saved furthest level is sub-world 0's level; Play opens it.
     internal static void StartAt(int level)
     {
-        Play.Start();
-        Prefs.unlockedLevel = level;
-        Play.Restart();
+        HomeTests.Home(level);
         Play.Click("PlayButton", 2);
     }
 

@@ -5,14 +5,6 @@ using Xunit;
 
 public class SpinTests
 {
-    // A returning player whose furthest level is the given one: the home screen, with the daily spinner.
-    private static void ReturningPlayer(int level)
-    {
-        Play.Start();
-        Prefs.unlockedLevel = level;
-        Play.Restart();
-    }
-
     // Lets the wheel reach full speed, sets where it lands (as the tester panel does), clicks Stop and waits
     // until it has landed. Daily angles: 70 gives 80 coins, 115 a 50% hint discount. Lucky angles: 0 gives
     // 20 coins (4x), 60 a video hint, 240 a free hint, 300 the 600-coin offer.
@@ -39,7 +31,7 @@ public class SpinTests
     [Fact]
     public void DailySpinnerOpensOnceADayAndPaysTheCoinsItLandsOn()
     {
-        ReturningPlayer(1);
+        HomeTests.Home(1);
         Assert.True(Play.Shown("DailySpinner(Clone)"));
         Land("DailySpinner", "controlldailyspin", 70);
         Assert.Equal(80, CurrencyController.GetBalance());
@@ -54,7 +46,7 @@ public class SpinTests
     [Fact]
     public void DailySpinnerDiscountLowersTheHintAndPictureHintPrices()
     {
-        ReturningPlayer(2);
+        HomeTests.Home(2);
         Land("DailySpinner", "controlldailyspin", 115);
         Assert.Contains("HintPropReward(Clone)/rewardText text=\"Hint -50% for 1 hour\"", Play.Show());
         Assert.Equal(50, CPlayerPrefs.GetInt("LastPropDiscount"));
@@ -69,7 +61,7 @@ public class SpinTests
     [Fact]
     public void DailySpinnerGivesOneMoreSpinForAVideoThenClose()
     {
-        ReturningPlayer(1);
+        HomeTests.Home(1);
         Land("DailySpinner", "controlldailyspin", 70);
         Assert.Contains("[ad] show place 5", Play.Printed(() => Play.Click("DailySpinner(Clone)/WatchButton")));
         Land("DailySpinner", "controlldailyspin", 70);
@@ -150,7 +142,7 @@ public class SpinTests
     [Fact]
     public void DailySpinnerComesBackUntilSpunAndItsDiscountEndsAfterAnHour()
     {
-        ReturningPlayer(2);
+        HomeTests.Home(2);
         Play.Click("DailySpinner(Clone)/CloseButton");
         Play.Restart();
         Land("DailySpinner", "controlldailyspin", 115);
