@@ -56,10 +56,11 @@ public class DialogController : MonoBehaviour
 
     /// <summary>
     /// Called by Dialog.Close: the dialog leaves the stack at once but counts as showing until its
-    /// close animation has ended.
+    /// close animation has ended; it takes no more input (Update) while it closes.
     /// </summary>
     public void OnDialogClosing(Dialog dialog)
     {
+        dialog.enabled = false;
         dialogs.Remove(dialog);
         dialogs.RemoveAll(d => d == null);
         closingDialogs.Add(dialog);

@@ -219,5 +219,12 @@ public class HomeTests
         Assert.False(Play.Shown("DailySpinner(Clone)"));
         Assert.DoesNotContain("Toast/text", Play.Show());
         Assert.False(Application.quitRequested);
+
+        // Escape while the last dialog is still closing: nothing reacts.
+        Play.Click("NoAdsButton");
+        Play.Click("CloseButton", 0);
+        Play.Key(KeyCode.Escape);
+        Assert.False(Play.Shown("Promote(Clone)"));
+        Assert.DoesNotContain("Toast/text", Play.Show());
     }
 }
