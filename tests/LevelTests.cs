@@ -154,6 +154,32 @@ public class LevelTests
     }
 
     [Fact]
+    public void EveryLevelTheCodeCountsLoadsAndItsWordsComeFromItsWheel()
+    {
+        int loaded = 0;
+        for (int world = 0; world <= 1; world++)
+        {
+            for (int subWorld = 0; subWorld <= 4; subWorld++)
+            {
+                for (int level = 0; level < Bravivio.Utils.GetNumLevels(world, subWorld); level++, loaded++)
+                {
+                    GameLevel gameLevel = Bravivio.Utils.Load(world, subWorld, level);
+                    foreach (string word in (gameLevel.answers + "|" + gameLevel.validWords).Split('|', System.StringSplitOptions.RemoveEmptyEntries))
+                    {
+                        string wheel = gameLevel.word.ToLower();
+                        foreach (char letter in word)
+                        {
+                            Assert.True(wheel.Contains(letter), word + " is not made of " + gameLevel.word);
+                            wheel = wheel.Remove(wheel.IndexOf(letter), 1);
+                        }
+                    }
+                }
+            }
+        }
+        Assert.Equal(180, loaded);
+    }
+
+    [Fact]
     public void ARestartResumesAtTheSavedLevel()
     {
         Play.Start();
