@@ -44,7 +44,9 @@ public static partial class Scenes
         GameObject root = Root("PersistentObjects", typeof(DonotDestroyOnLoad));
         Obj("Main Camera", root, typeof(Camera));
         Obj("AdController", root, typeof(AdController));
-        Obj("Sound", root, typeof(Sound));
+        Sound sound = Obj<Sound>("Sound", root);
+        sound.buttonClips = Array.ConvertAll(Enum.GetNames(typeof(Sound.Button)), kind => Resources.Load<AudioClip>("Sounds/" + kind));
+        sound.otherClips = Array.ConvertAll(Enum.GetNames(typeof(Sound.Others)), kind => Resources.Load<AudioClip>("Sounds/" + kind));
         Obj<Purchaser>("Purchaser", root).iapItems = Catalogue();
         Obj("NetRequestManager", root, typeof(NetRequestManager));
         Obj("LocalNotificationController", root, typeof(LocalNotificationController));

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// UI sound effects. The headless player has no audio device, so playing is a no-op.
+/// UI sound effects: one clip for each Button and each Others kind, in their order, played
+/// through the audio source.
 /// </summary>
 public class Sound : MonoBehaviour
 {
@@ -17,6 +18,10 @@ public class Sound : MonoBehaviour
 
     public static Sound instance;
 
+    public AudioSource audioSource;
+    public AudioClip[] buttonClips;
+    public AudioClip[] otherClips;
+
     private void Awake()
     {
         instance = this;
@@ -24,9 +29,18 @@ public class Sound : MonoBehaviour
 
     public void PlayButton(Button type = Button.Default)
     {
+        Play(buttonClips[(int)type], 1.0f);
     }
 
     public void Play(Others clip, float volume)
     {
+        Play(otherClips[(int)clip], volume);
+    }
+
+    private void Play(AudioClip clip, float volume)
+    {
+        audioSource.clip = clip;
+        audioSource.volume = volume;
+        audioSource.Play();
     }
 }

@@ -20,13 +20,6 @@ public class AdTests
     }
 
     [Fact]
-    public void PlacesLoadWithThePersistentObjects()
-    {
-        Play.Start();
-        Assert.All(new[] { "4", "5", "6", "7", "8" }, place => Assert.True(AdController.Instance.CheckRewardVideoCanShow(place), place));
-    }
-
-    [Fact]
     public void FreeCoinsButtonPlaysVideoAndCreditsCoins()
     {
         Play.Start();

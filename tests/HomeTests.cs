@@ -149,7 +149,12 @@ public class HomeTests
         string device = Play.Printed(() => HeadlessPlayer.Pause(true));
         Assert.Contains("UnityNotificationManager.CancelNotification(2)", device);
         Assert.Contains("UnityNotificationManager.SetNotification(True, 64800000, 2, 1200000,", device);
-        Assert.Contains("UnityNotificationManager.SetNotification(", Play.Printed(() => Application.Quit()));
+        Play.Click("CloseButton");
+        File.Delete(Path.Combine(Play.dataDir, "PlayerPrefs.json"));
+        string quit = Play.Printed(() => { Play.Key(KeyCode.Escape); Play.Key(KeyCode.Escape); });
+        Assert.Contains("UnityNotificationManager.SetNotification(", quit);
+        Assert.True(Application.quitRequested);
+        Assert.True(File.Exists(Path.Combine(Play.dataDir, "PlayerPrefs.json")));
         Play.Start(false);
         Assert.DoesNotContain("[device]", Play.Printed(() => { HeadlessPlayer.Pause(true); HeadlessPlayer.Pause(false); Application.Quit(); }));
         Play.NoExceptions();

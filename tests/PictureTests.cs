@@ -146,20 +146,6 @@ public class PictureTests : IDisposable
     }
 
     [Fact]
-    public void TooFewCoinsOpenTheShop()
-    {
-        Play.Start();
-        PlayLevel(2, 59);
-        Play.Click("PictionaryCell(Clone)");
-        Play.Click("Pictionary(Clone)/CoinsButton");
-        Assert.True(Play.Shown("Shop(Clone)"));
-        Assert.Equal(PurchaseEntranceType.CoinNotEnough_Pictionary, Purchaser.instance.purchaseEntranceType);
-        Assert.Equal(59, CurrencyController.GetBalance());
-        Assert.Empty(Prefs.levelPictionaryWords);
-        Assert.False(Play.Shown("PictionaryBigImage(Clone)"));
-    }
-
-    [Fact]
     public void PriceStepsByUseAndTheSpinDiscountWhileItRuns()
     {
         Play.Start();

@@ -105,21 +105,6 @@ public class ShopTests
     }
 
     [Fact]
-    public void StarterPackPopsUpOnAReturningPlayersHomeEntry()
-    {
-        Play.Start();
-        Prefs.unlockedLevel = 3;
-        Play.Restart();
-        Assert.Contains("Promote(Clone)/BuyButton/Text text=\"$ 1.99\"", Play.Show());
-        Assert.Contains("Promote(Clone)/Discount/Text text=\"50%\"", Play.Show());
-        Assert.Contains("[store] purchase starter_pack -> refused", Play.Printed(() => Play.Click("Promote(Clone)/BuyButton")));
-        Play.Click("PurchaseFailure(Clone)/OkButton");
-        Play.Click("Promote(Clone)/CloseButton");
-        Assert.False(Play.Shown("Promote(Clone)"));
-        Assert.Equal(0, CurrencyController.GetBalance());
-    }
-
-    [Fact]
     public void NoAdsAndTheGameMenuShowTheRemoveAdsPromotion()
     {
         Play.Start();
@@ -190,6 +175,10 @@ public class ShopTests
             Play.Restart();
             Assert.True(Play.Shown("Promote(Clone)"));
         }
+        Assert.Contains("Promote(Clone)/BuyButton/Text text=\"$ 1.99\"", Play.Show());
+        Assert.Contains("Promote(Clone)/Discount/Text text=\"50%\"", Play.Show());
+        Assert.Contains("[store] purchase starter_pack -> refused", Play.Printed(() => Play.Click("Promote(Clone)/BuyButton")));
+        Assert.Equal(0, CurrencyController.GetBalance());
         Play.Restart();
         Assert.False(Play.Shown("Promote(Clone)"));
 

@@ -1,6 +1,8 @@
 // Issue 6: the daily spinner and the lucky spin.
 using System;
+using System.Reflection;
 using EventCenters;
+using UnityEngine;
 using Xunit;
 
 public class SpinTests
@@ -33,7 +35,13 @@ public class SpinTests
     {
         HomeTests.Home(1);
         Assert.True(Play.Shown("DailySpinner(Clone)"));
+        Play.Wait(1);
+        // The physics engine's part: a peg of the turning wheel touches the pointer.
+        typeof(PointerCollider).GetMethod("OnCollisionEnter2D", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(
+            HeadlessPlayer.Find("DailySpinner(Clone)/pointCollider").GetComponent<PointerCollider>(), new object[] { new Collision2D { gameObject = HeadlessPlayer.Find("DailySpinner(Clone)") } });
+        Assert.Equal("SpinRotate", Sound.instance.audioSource.clip.name);
         Land("DailySpinner", "controlldailyspin", 70);
+        Assert.Equal("Default", Sound.instance.audioSource.clip.name);
         Assert.Equal(80, CurrencyController.GetBalance());
         Assert.Contains("DailySpinner(Clone)/spinText text=", Play.Show());
         Play.Restart();

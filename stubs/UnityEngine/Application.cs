@@ -59,6 +59,7 @@ namespace UnityEngine
         {
             string list = string.Join(", ", (args ?? new object[0]).Select(a => a == null ? "null" : Convert.ToString(a, CultureInfo.InvariantCulture)));
             Console.Out.WriteLine("[device] " + className + "." + member + "(" + list + ")");
+            if (member == "Quit") Application.Quit(); // the device ends the app
             return typeof(T) == typeof(string) ? (T)(object)"0" : default(T);
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (headless): rendering and animation components (nothing is drawn).
+// Stand-in for the Unity engine (headless): rendering, animation and audio components (nothing is drawn or heard).
 namespace UnityEngine
 {
     public class Canvas : Behaviour
@@ -91,6 +91,15 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
+    }
+
+    // The audio device: it keeps the clip and volume it is given and plays nothing.
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1;
+
+        public void Play() { }
     }
 
     public class Collider2D : Behaviour
