@@ -225,13 +225,7 @@ public static class iTween
         switch (e)
         {
             case EaseType.linear: return x;
-            case EaseType.easeOutBounce:
-                const float n = 7.5625f, d = 2.75f;
-                if (x < 1 / d) return n * x * x;
-                if (x < 2 / d) { x -= 1.5f / d; return n * x * x + 0.75f; }
-                if (x < 2.5f / d) { x -= 2.25f / d; return n * x * x + 0.9375f; }
-                x -= 2.625f / d;
-                return n * x * x + 0.984375f;
+            case EaseType.easeOutBounce: return DG.Tweening.Eases.Bounce(x);
             case EaseType.easeInOutExpo:
                 if (x <= 0f || x >= 1f) return x <= 0f ? 0f : 1f;
                 return x < 0.5f ? (float)Math.Pow(2, 20 * x - 10) / 2 : (2 - (float)Math.Pow(2, -20 * x + 10)) / 2;
