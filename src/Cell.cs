@@ -81,7 +81,7 @@ public class Cell : MonoBehaviour
         iTween.MoveTo (letterText.gameObject, iTween.Hash ("path", path, "time", .2f, "oncomplete", "OnMoveToComplete","oncompletetarget",gameObject));
 		// Callbacks named in the hash are invoked by message on this cell, so OnMoveToComplete and
 		// OnUpdate must keep these names.
-		iTween.ValueTo (letterText.gameObject,iTween.Hash ("from", 1, "to", 0.2f, "time", .2f, "onupdate", "OnUpdate", "ontarget", gameObject));
+		iTween.ValueTo (letterText.gameObject,iTween.Hash ("from", 1, "to", 0.2f, "time", .2f, "onupdate", "OnUpdate", "onupdatetarget", gameObject));
 	}
     void OnMoveToComplete()
     {

@@ -23,11 +23,12 @@ public class Cover : MonoBehaviour
         SceneManager.sceneLoaded -= this.OnLevelFinishedLoading;
     }
     /// <summary>
-    /// Recomputed after every scene load.
+    /// Recomputed after every scene load; the screen-size handler is kept to one.
     /// </summary>
     private void OnLevelFinishedLoading(Scene scene, LoadSceneMode mode)
     {
         UpdateCover();
+        UICamera.instance.onScreenSizeChanged -= UpdateCover;
         UICamera.instance.onScreenSizeChanged += UpdateCover;
     }
 

@@ -70,6 +70,8 @@ public class DailySpinnerDialog : Dialog
     
     private bool isCanClickBtn;
 
+    private float initFixedDeltaTime;
+
     protected override void Start()
     {
         base.Start();
@@ -140,7 +142,8 @@ public class DailySpinnerDialog : Dialog
             case Spinner.SpeedUp:
                 SetButtonActive(null);
                 // A tiny physics step while spinning keeps the pointer collider in step with fast
-                // rotation; Stop restores it.
+                // rotation; Stop, or closing mid-spin, restores it.
+                initFixedDeltaTime = Time.fixedDeltaTime;
                 Time.fixedDeltaTime = 0.001f;
                 IsCollidersActive = true;
                 StartCoroutine(SpinnerSpeedUp());
@@ -157,7 +160,7 @@ public class DailySpinnerDialog : Dialog
                 break;
             case Spinner.Stop:
                 SetButtonActive(null);
-                Time.fixedDeltaTime = Time.deltaTime;                
+                Time.fixedDeltaTime = initFixedDeltaTime;
                 // The prize is read from the wheel's angle at the moment it stops.
                 RandomGetProp(spinner.localEulerAngles.z);
                 break;
@@ -202,8 +205,7 @@ public class DailySpinnerDialog : Dialog
         }
         if (controllAngle != -1)
         {
-            // Lerp with t of 1 snaps straight to the forced angle every frame until the object is
-            // disabled.
+            // Lerp with t of 1 snaps straight to the forced angle every frame until the wheel stops.
             StartCoroutine(LerpTo(new Vector3(0, 0, controllAngle)));
         }
         yield return new WaitForSeconds(0.5f);
@@ -216,7 +218,7 @@ public class DailySpinnerDialog : Dialog
 
     private IEnumerator LerpTo(Vector3 vc)
     {
-        while (true)
+        while (m_SpinnerType.Equals(Spinner.SpeedDown))
         {
             spinner.localEulerAngles = Vector3.Lerp(spinner.localEulerAngles, vc, 1);
             yield return new WaitForEndOfFrame();
@@ -450,8 +452,10 @@ public class DailySpinnerDialog : Dialog
 
     private void OnDestroy()
     {
-        // Unregistered on destroy, pairing the listener added in Start.
+        // Unregistered on destroy, pairing the listener added in Start; a wheel closed mid-spin
+        // gives back the physics step here.
         EventCenters.EventCenter.RemoveEventListener("controlldailyspin", SetSpin);
+        Time.fixedDeltaTime = initFixedDeltaTime;
     }
 
     private enum Spinner

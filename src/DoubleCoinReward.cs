@@ -27,8 +27,8 @@ public class DoubleCoinReward : MonoBehaviour
     public delegate void OnClosed(); 
     public OnClosed mOnClosed;
     /// <summary>
-    /// Set once a grant has started (video success) or finished. After that, OnCloseClicked only
-    /// destroys the popup and never pays the base amount again.
+    /// Set once a grant has started or finished. After that, OnCloseClicked only destroys the popup
+    /// and never pays the base amount again.
     /// </summary>
     private bool HasRewarded;
     private DoubleTypeSource mFromType;
@@ -106,6 +106,7 @@ public class DoubleCoinReward : MonoBehaviour
     {
         RewardVideoBtn.SetActive(false);
         mCloseButton.SetActive(false);
+        HasRewarded = true;
         mCoinsReward.StartReward(claimQuantity, 1, OnMoveComplete);
 
         switch (mFromType)
@@ -155,14 +156,15 @@ public class DoubleCoinReward : MonoBehaviour
                 Debug.Log("DoubleCoinsReward OnClaimButtonClicked success = " + isSuccess);
                 if (isSuccess)
                 {
-                    // Set before the animation starts, so a close or Escape during it destroys the
-                    // popup instead of granting again.
+                    // Set before the animation starts (here and for the base amount below), so a
+                    // close or Escape during it destroys the popup instead of granting again.
                     HasRewarded = true;
                     mCoinsReward.StartReward(claimQuantity, multiple, OnMoveComplete);
                 }
                 else
                 {
                     Debug.Log("purchaser user close to see RewardVideo failed");
+                    HasRewarded = true;
                     mCoinsReward.StartReward(claimQuantity, 1, OnMoveComplete);
                 }
 

@@ -122,6 +122,7 @@ public class FreeGiftProcessDialog : Dialog
         {
             MonoUtils.instance.ShowDoubleCoinsReward(100, DoubleCoinReward.DoubleTypeSource.FreeGiftReward, 2, null);
             Prefs.freeGiftProcess = -1;
+            Prefs.gotFirstReward = false;
             MainController.instance.FreeGiftGo.SetActive(false);
             CUtils.SetActionTime("LastFreeGiftFinishTime", CUtils.GetCurrentTime());
         }

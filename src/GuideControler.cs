@@ -60,8 +60,11 @@ public class GuideControler
 			}
 			guideBehaviour = GuideMonoBehaviourFactory.CreateGuideBehaviour(GetLevelFullName(currentWorld, currentSubWorld, currentLevel), lineIndex);
 
-			// If the factory returned null, for example when MainController is missing, this call
-			// throws.
+			// The factory returns null, for example when MainController is missing: no guide runs.
+			if (guideBehaviour == null)
+			{
+				return false;
+			}
 			guideBehaviour.ExcuteGuide();
 
 			return true;

@@ -115,8 +115,8 @@ public class GuideWordRegion : MonoBehaviour
         //计算单个格子的宽度
         //2. 从长度排序后找出一行(column)最多多少个格，如果列==1，则一定是最长的那个单词
         if (numCol == 1) {
-            // With one column the sorted list's last entry is its widest word.
-            maxCellInWidth = tempWordList[tempWordList.Count- 1].Length;
+            // With one column the longest word, held out above, is the widest row.
+            maxCellInWidth = longestWord.Length;
         } else {
             int currentMaxCells = 0;
             int currentNumRow = numRow - 1;//因为有一个光留出来为了放游戏结束的单词的

@@ -7,12 +7,16 @@ public class HintSmallImageAnim : MonoBehaviour
     [SerializeField] private GameObject mParticleObj;
     [SerializeField] private Image smallImage;
     [SerializeField] private Image smallWordImage;
+    private float imageScale;
+
+    private void Awake()
+    {
+        // The resting scale, read before any shrink, so a call during a running tween restores to it.
+        imageScale = smallImage.transform.localScale.x;
+    }
 
     public void SmallHintImageShow(Sprite img)
     {
-        // Read at call time, so the restore tween returns to whatever scale the image had when
-        // called.
-        float imageScale = smallImage.transform.localScale.x;
         if (img != null)
         {
             var sixeTween = DOTween.Sequence();

@@ -47,7 +47,7 @@ public class HomeMenuController : MyButton
         else
         {
             // The root is activated before scaling so the tween runs on a visible object;
-            // AnimationEnd deactivates it again.
+            // AnimationEnd deactivates it again once the menu is packed up.
             mAllViewObj.SetActive(true);
             PopupMenu();
         }
@@ -85,9 +85,8 @@ public class HomeMenuController : MyButton
 
     void AnimationEnd(string f)
     {
-        // iTween calls this after both tweens, including the open one, so the popped-up menu ends
-        // up inactive too.
-        mAllViewObj.SetActive(false);
+        // iTween calls this after both tweens; only the pack-up one leaves the view inactive.
+        mAllViewObj.SetActive(isShowMenuItems);
         Debug.Log("end : " + f);
     }
 

@@ -9,7 +9,6 @@ public class OkDialog : Dialog
     /// The callback runs before Close. A null callback simply closes the dialog.
     /// </summary>
     public virtual void OnOkClick(){
-        Sound.instance.PlayButton(Sound.Button.Default);
         if(onOkClick != null){
             onOkClick();
         }

@@ -217,7 +217,10 @@ public class PictionaryCell : MonoBehaviour
         else
         {
             if (string.IsNullOrEmpty(bigPath))
+            {
+                Destroy(go);
                 return;
+            }
             script.ShowBigImage(bigPath);
         }
 

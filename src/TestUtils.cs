@@ -143,10 +143,10 @@ public class TestUtils : MonoBehaviour
         if (IsControlSpin)
         {
             var resultangle = 0f;
-            // An empty field sends no event, and nothing is sent while IsControlSpin is off.
-            if (dailySpinText.text != string.Empty)
+            // An empty or non-numeric field sends no event, and nothing is sent while IsControlSpin
+            // is off.
+            if (int.TryParse(dailySpinText.text, out int index))
             {
-                var index = Convert.ToInt32(dailySpinText.text);
                 // Field value to wheel angle, e.g. 3 gives 3 * 45 - 20 = 115.
                 resultangle = index * 45 - 20;
                 EventCenter.DispatchEvent(new ZEvent("controlldailyspin", resultangle));
@@ -159,9 +159,8 @@ public class TestUtils : MonoBehaviour
         if (IsControlSpin)
         {
             var resultangle = 0f;
-            if (luckySpinText.text != string.Empty)
+            if (int.TryParse(luckySpinText.text, out int index))
             {
-                var index = Convert.ToInt32(luckySpinText.text);
                 // One-based field value to angle in 60-degree steps, e.g. 1 gives 0 and 4 gives
                 // 180.
                 resultangle = (index - 1) * 60f;
@@ -178,13 +177,13 @@ public class TestUtils : MonoBehaviour
     {
         Debug.Log("大人，您输入的要解锁关卡是：" + inputStr);
         int world = 0;
-        if (int.TryParse(inputStr.Substring(0, 1), out world))
+        if (inputStr.Length > 0 && int.TryParse(inputStr.Substring(0, 1), out world))
         {
             int subWorld = 0;
-            if (int.TryParse(inputStr.Substring(2, 1), out subWorld))
+            if (inputStr.Length > 2 && int.TryParse(inputStr.Substring(2, 1), out subWorld))
             {
                 int level = 0;
-                if (int.TryParse(inputStr.Substring(4, inputStr.Length - 4), out level))
+                if (inputStr.Length > 4 && int.TryParse(inputStr.Substring(4, inputStr.Length - 4), out level))
                 {
                     Debug.Log("大人，要解锁关卡是：world=" + world + "  subWorld=" + subWorld + "  level=" + level);
                     // Sets both the current position and the unlocked position, so play resumes at
@@ -216,11 +215,11 @@ public class TestUtils : MonoBehaviour
     {
         if (IsControlChallengeLevel)
         {
-            if (challengeLevelText.text != string.Empty)
+            if (int.TryParse(challengeLevelText.text, out int result))
             {
-                // Kept only while the toggle is on and the field is non-empty; otherwise the last
+                // Kept only while the toggle is on and the field holds a number; otherwise the last
                 // value stays.
-                ControlChallengeResult = Convert.ToInt32(challengeLevelText.text);
+                ControlChallengeResult = result;
             }
         }
     }

@@ -41,6 +41,7 @@ public class WrongWordSpinDialog : Dialog
     private ActivityReward activityreward;
     private string placeId = "8";
     private float controllAngle = -1;//控制转盘停止
+    private float initFixedDeltaTime;
     protected override void Start()
     {
 
@@ -98,6 +99,7 @@ public class WrongWordSpinDialog : Dialog
         {
             case Spinner.SpeedUp:
                 SetButtonActive(null);
+                initFixedDeltaTime = Time.fixedDeltaTime;
                 Time.fixedDeltaTime = 0.001f;
                 IsCollidersActive = true;
           
@@ -115,7 +117,7 @@ public class WrongWordSpinDialog : Dialog
                 StartCoroutine(SpinnerConstantSpeed());
                 break;
             case Spinner.Stop:
-                Time.fixedDeltaTime = Time.deltaTime;
+                Time.fixedDeltaTime = initFixedDeltaTime;
                 RandomGetProp(spinner.localEulerAngles.z);
 
                 break;
@@ -186,7 +188,7 @@ public class WrongWordSpinDialog : Dialog
 
     private IEnumerator LerpTo(Vector3 vc )
     {
-        while (true)
+        while (m_SpinnerType.Equals(Spinner.SpeedDown))
         {
             spinner.localEulerAngles = Vector3.Lerp(spinner.localEulerAngles, vc, 1f);
             yield return new WaitForEndOfFrame();
@@ -460,6 +462,7 @@ public class WrongWordSpinDialog : Dialog
     void OnDestroy()
     {
         EventCenter.RemoveEventListener(EventMsg.CONTROLL_LUCKYSPIN, SetSpin);
+        Time.fixedDeltaTime = initFixedDeltaTime;
     }
     enum Spinner
     {

@@ -82,7 +82,7 @@ public class AdTests
         Environment.SetEnvironmentVariable("GAME_OFFLINE", "1");
         Assert.DoesNotContain("[ad]", Play.Printed(() => Play.Click("ClaimButton", 0.2f)));
         Assert.Contains("Toast/text text=\"Check your internet connection\\nand try again\"", Play.Show());
-        Play.Wait(2);
+        Play.Key(UnityEngine.KeyCode.Escape, 2);
         Assert.Equal(25, CurrencyController.GetBalance());
     }
 

@@ -55,6 +55,7 @@ public class GuideTests
         LevelTests.Enter(word);
         Play.Wait(2);
         Assert.Contains("tipDesc text=\"Great! Find word with butterfly first", Play.Show());
+        Assert.All(guide.mTempRegion.GetLineWords(), l => Assert.InRange(l.lineWidth, 0, guide.mTempRegion.GetComponent<RectTransform>().rect.width + 0.01f));
         Assert.True(GameData.Instance().isGuideAndCanShowLine);
         Play.Click("GotItButton");
         Assert.False(Play.Shown("ButterFlyCoinGuideBehaviour(Clone)"));

@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -31,7 +32,10 @@ public class HomeTests
         Assert.True(Play.Shown("snow0"));
         Assert.True(Play.Shown("DailySpinner(Clone)"));
         Assert.Contains("promoteTitle text=\"StarterPack\"", home);
+        Func<int> coverHandlers = () => ((Action)typeof(UICamera).GetField("onScreenSizeChanged", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(UICamera.instance)).GetInvocationList().Length;
+        int handlers = coverHandlers();
         Play.Click("PlayButton", 2);
+        Assert.Equal(handlers, coverHandlers());
         Assert.Equal(3, GameState.currentLevel);
         Assert.Contains("Letter_G", Play.Show());
     }
@@ -119,7 +123,8 @@ public class HomeTests
         Play.Click("HintButton");
         Play.Click("CloseButton");
         Play.Click("CloseButton");
-        Play.Click("ClaimButton", 2);
+        Play.Click("ClaimButton", 0.2f);
+        Play.Key(KeyCode.Escape, 2);
         Assert.Equal(100, CurrencyController.GetBalance());
         Assert.Contains("GiftProgressButton/Progress text=\"0/10\"", Play.Show());
         Play.Click("CloseButton");
@@ -139,6 +144,7 @@ public class HomeTests
         Play.Click("ClaimButton", 2);
         Assert.Equal(100 + 150 + 200, CurrencyController.GetBalance());
         Assert.Equal(-1, Prefs.freeGiftProcess);
+        Assert.False(Prefs.gotFirstReward);
         Assert.False(Play.Shown("GiftProgressButton"));
     }
 

@@ -42,6 +42,7 @@ public class SpinTests
         Assert.Equal("SpinRotate", Sound.instance.audioSource.clip.name);
         Land("DailySpinner", "controlldailyspin", 70);
         Assert.Equal("Default", Sound.instance.audioSource.clip.name);
+        Assert.Equal(0.02f, Time.fixedDeltaTime);
         Assert.Equal(80, CurrencyController.GetBalance());
         Assert.Contains("DailySpinner(Clone)/spinText text=", Play.Show());
         Play.Restart();
@@ -72,6 +73,11 @@ public class SpinTests
         HomeTests.Home(1);
         Land("DailySpinner", "controlldailyspin", 70);
         Assert.Contains("[ad] show place 5", Play.Printed(() => Play.Click("DailySpinner(Clone)/WatchButton")));
+        // The new spin turns the wheel; the forced angle holds it only while it stops.
+        RectTransform wheel = UnityEngine.Object.FindObjectOfType<DailySpinnerDialog>().spinner;
+        float angle = wheel.localEulerAngles.z;
+        Play.Wait(1);
+        Assert.True(Math.Abs(wheel.localEulerAngles.z - angle) > 5);
         Land("DailySpinner", "controlldailyspin", 70);
         Assert.Equal(160, CurrencyController.GetBalance());
         Assert.False(Play.Shown("DailySpinner(Clone)/WatchButton"));
@@ -152,6 +158,7 @@ public class SpinTests
     {
         HomeTests.Home(2);
         Play.Click("DailySpinner(Clone)/CloseButton");
+        Assert.Equal(0.02f, Time.fixedDeltaTime);
         Play.Restart();
         Land("DailySpinner", "controlldailyspin", 115);
         CUtils.SetActionTime("LastPropDiscountTime", CUtils.GetCurrentTime() - 3600);

@@ -151,7 +151,8 @@ namespace Bravivio
         private static bool IsGivedReward(int world, string key)
         {
             string keys = CPlayerPrefs.GetString("newplaymode_givereward_keys" + world, string.Empty);
-            if (!string.IsNullOrEmpty(keys) && keys.Contains(key))
+            // Each key starts with "-", so "-1_1-" can't match inside "-1_12".
+            if (!string.IsNullOrEmpty(keys) && (keys + "-").Contains(key + "-"))
             {
                 return true;
             }
@@ -322,7 +323,7 @@ namespace Bravivio
                 letterMessage = stringBuilder.ToString();
             }
 
-            index = indexList != null ? indexList[UnityEngine.Random.Range(0, indexList.Count - 1)] : UnityEngine.Random.Range(0, challengeLevels[wordNum - 1]);
+            index = indexList != null ? indexList[UnityEngine.Random.Range(0, indexList.Count)] : UnityEngine.Random.Range(0, challengeLevels[wordNum - 1]);
 
             // Marks the chosen level as picked ('1') and saves the record before it is loaded.
             CPlayerPrefs.SetString("Letter_" + wordNum, letterMessage = letterMessage.Remove(index, 1).Insert(index, "1"));
