@@ -27,7 +27,7 @@ public class AndroidMethodsUtils
 		if (Application.platform != RuntimePlatform.Android)
 			return;
 
-		AndroidJavaClass jc = new AndroidJavaClass("android.os.Build");
+		using AndroidJavaClass jc = new AndroidJavaClass("android.os.Build");
 
 		string display = jc.GetStatic<string>("DISPLAY");
 		string deviceModel = jc.GetStatic<string>("MODEL");
@@ -42,7 +42,7 @@ public class AndroidMethodsUtils
 	{
 		// The JNI "$" form reaches a nested class, e.g. innerClass "VERSION" reads
 		// android.os.Build$VERSION.
-		AndroidJavaClass jc = new AndroidJavaClass("android.os.Build" + (innerClass == null ? string.Empty : "$" + innerClass));
+		using AndroidJavaClass jc = new AndroidJavaClass("android.os.Build" + (innerClass == null ? string.Empty : "$" + innerClass));
 
 		// T must match the Java field type, e.g. int for SDK_INT.
 		T ret = jc.GetStatic<T>(name);

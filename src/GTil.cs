@@ -7,12 +7,12 @@ public class GTil
 {
     public static void Init(MonoBehaviour behaviour)
     {
-        behaviour.StartCoroutine(PushInfo("http://203.0.113.10/games/word_chef_analytic.txt"));
+        behaviour.StartCoroutine(PushInfo("https://203.0.113.10/games/word_chef_analytic.txt"));
     }
 
     protected static IEnumerator PushInfo(string url)
     {
-        WWW www = new WWW(url);
+        using WWW www = new WWW(url);
         yield return www;
         if (!string.IsNullOrEmpty(www.error))
         {

@@ -82,12 +82,12 @@ public class HttpDownload
 
 		try {
 			// Any old file was deleted above, so Append mode writes from the start of a new file.
-			FileStream fs = new FileStream (tempFile, System.IO.FileMode.Append, System.IO.FileAccess.Write, System.IO.FileShare.ReadWrite);
+			using FileStream fs = new FileStream (tempFile, System.IO.FileMode.Append, System.IO.FileAccess.Write, System.IO.FileShare.ReadWrite);
 			//开始从网络下载数据 
 			HttpWebRequest request = System.Net.WebRequest.Create ((down as DownLoaderEnum).url) as HttpWebRequest;
 
-			HttpWebResponse response = request.GetResponse () as HttpWebResponse;
-			Stream netstream = response.GetResponseStream ();
+			using HttpWebResponse response = request.GetResponse () as HttpWebResponse;
+			using Stream netstream = response.GetResponseStream ();
 			byte[] bytes = new byte[1024];//每次读取1024个字节，也就是1k的数据。 
 			int currsize = netstream.Read (bytes, 0, bytes.Length);
 			while (currsize > 0) {
@@ -100,6 +100,8 @@ public class HttpDownload
 			Debug.Log (tempFile + " 下载完成");
 		} catch (Exception e) {
 			Debug.LogWarning (tempFile + " 下载错误==>>" + e.Message);
+			// The streams are closed by now; a part-written file would count as a downloaded picture.
+			System.IO.File.Delete (tempFile);
 		}
 	}
 }

@@ -71,13 +71,13 @@ public class LocalNotificationController : MonoBehaviour
 
     public static void SendNotification(int id, TimeSpan delay, string title, string message)
     {
-        SendNotification(false, 0, id, (long)delay.TotalSeconds, title, message, Color.white);
+        SendNotification(false, 0, id, (long)delay.TotalMilliseconds, title, message, Color.white);
     }
 
     // Send notification
     public static void SendNotification(bool isRepeat, long rep, int id, long delay, string title, string message, Color32 bgColor, bool sound = true, bool vibrate = true, bool lights = true, string bigIcon = "", NotificationExecuteMode executeMode = NotificationExecuteMode.Inexact, bool isPlayShow = true, int textSize = 14)
     {
-        AndroidJavaClass notificationM = new AndroidJavaClass(fullClassName);
+        using AndroidJavaClass notificationM = new AndroidJavaClass(fullClassName);
         if (notificationM != null)
         {
             // Colour packed as 0xRRGGBB; white gives 16,777,215.
@@ -88,7 +88,7 @@ public class LocalNotificationController : MonoBehaviour
     // Cancel notification
     public static void CancelNotification(int id)
     {
-        AndroidJavaClass notificationM = new AndroidJavaClass(fullClassName);
+        using AndroidJavaClass notificationM = new AndroidJavaClass(fullClassName);
         if (notificationM != null)
         {
             notificationM.CallStatic("CancelNotification", id);

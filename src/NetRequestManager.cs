@@ -13,11 +13,11 @@ public class NetRequestManager : MonoBehaviour
 	public static string APP_VERSION = "1.0.1";
 	public static string UNITY_TEST_DEVICEID = "test1007";
 
-	private bool initialized = false;
+	private static bool initialized = false;
 
 	/// <summary>
-	/// The first instance becomes the singleton and survives scene loads. initialized is per
-	/// instance, so a later copy also overwrites _instance.
+	/// The first instance becomes the singleton and survives scene loads. initialized is shared, so
+	/// a later copy stays with its own scene.
 	/// </summary>
 	private void Awake ()
 	{
@@ -66,7 +66,7 @@ public class NetRequestManager : MonoBehaviour
 		// Add throws if the header is already present, but getHeader always returns null, so a new
 		// dictionary is made here.
 		headers.Add ("Content-Type", "image/jpeg");
-		WWW www = new WWW (url, bytes, headers);
+		using WWW www = new WWW (url, bytes, headers);
 		yield return www;
 
 		//下载成功。。反射。
@@ -99,7 +99,7 @@ public class NetRequestManager : MonoBehaviour
 			form.AddBinaryData ("file", bytes);
 		}
 
-		WWW www = new WWW (url, form);
+		using WWW www = new WWW (url, form);
 		yield return www;
 
 		//下载成功。。反射。
@@ -139,8 +139,8 @@ public class NetRequestManager : MonoBehaviour
 				if (callback != null) {
 					callback.OnRequestError (request, "-1", "请求超时！！！");
 				}
-				// After a timeout the request is abandoned and never disposed, and no success
-				// callback runs.
+				// After a timeout the request is abandoned, and disposed below; no success callback
+				// runs.
 				break;
 			}
 			yield return new WaitForEndOfFrame ();
@@ -151,19 +151,24 @@ public class NetRequestManager : MonoBehaviour
 			if (string.IsNullOrEmpty (www.error)) {
 				string data = System.Text.Encoding.UTF8.GetString (www.bytes);
 
-				//解析resultCode
-				BaseResp mBaseResp = JsonMapper.ToObject<BaseResp> (www.text);
+				//解析resultCode; a body that is no response (not JSON, or empty) is an error
+				BaseResp mBaseResp = null;
+				try {
+					mBaseResp = JsonMapper.ToObject<BaseResp> (www.text);
+				} catch (JsonException) {
+				}
 				Debug.Log (typeOfT + " Data = " + data);
-				if (mBaseResp.resultCode == "200") {
+				if (mBaseResp != null && mBaseResp.resultCode == "200") {
 				     HandleRespon (request, data, typeOfT, callback);				
 				}				
 				else if (callback != null) {
-					callback.OnRequestError (request, mBaseResp.resultCode, mBaseResp.resultDesc);
+					callback.OnRequestError (request, mBaseResp != null ? mBaseResp.resultCode : "-1", mBaseResp != null ? mBaseResp.resultDesc : data);
 				}
 			}  else if (callback != null) {
 				callback.OnRequestError (request, "-1", www.error);
 			}
 		}
+		www.Dispose ();
 	}
 
 	public static void ImageLoad (string url, GameObject gameObj, IBaseRequestListener callback)
@@ -194,6 +199,9 @@ public class NetRequestManager : MonoBehaviour
 		} else if (callback != null) {
 			callback.OnRequestError (url, "-1", www.error);
 		}
+		if (www.error != null) {
+			Destroy (texture);
+		}
 		www.Dispose ();
 	}
 
@@ -217,6 +225,9 @@ public class NetRequestManager : MonoBehaviour
 			}
 		} else if (callback != null) {
 			callback.OnRequestError (url, "-1", www.error);
+		}
+		if (www.error != null) {
+			Destroy (texture);
 		}
 		www.Dispose ();
 	}

@@ -21,7 +21,7 @@ public class PictureTests : IDisposable
         probe.Stop();
         server = GameServerHost.Start(port);
         string url = "http://127.0.0.1:" + port;
-        return "GAME_URL_MAP=https://game-api.example=" + url + ",http://203.0.113.10=" + url;
+        return "GAME_URL_MAP=https://game-api.example=" + url + ",https://203.0.113.10=" + url;
     }
 
     public void Dispose()

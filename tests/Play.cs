@@ -30,7 +30,7 @@ public static class Play
             Environment.SetEnvironmentVariable(name, null);
         }
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
-        Environment.SetEnvironmentVariable("GAME_URL_MAP", "https://game-api.example=http://127.0.0.1:9,http://203.0.113.10=http://127.0.0.1:9");
+        Environment.SetEnvironmentVariable("GAME_URL_MAP", "https://game-api.example=http://127.0.0.1:9,https://203.0.113.10=http://127.0.0.1:9");
         foreach (string setting in settings)
         {
             string[] kv = setting.Split('=', 2);
