@@ -84,6 +84,9 @@ public class PictureTests : IDisposable
         Assert.False(Directory.Exists(Path.Combine(Play.dataDir, "Pictionary")) && Directory.GetFiles(Path.Combine(Play.dataDir, "Pictionary")).Length > 0);
         Play.Drag("Letter_H", "Letter_A", "Letter_T");
         Assert.Contains("LineWord_0/Cell_0/Letter/LetterText text=\"H\"", Play.Show());
+        // A picture whose download fails leaves no file that would count as downloaded.
+        new HttpDownload().HttpDownloader(new DownLoaderEnum("http://127.0.0.1:9/pictures/sun_l.png", Path.Combine(Play.dataDir, "Pictionary")));
+        Assert.False(File.Exists(Picture("sun_l.png")));
     }
 
     [Fact]
