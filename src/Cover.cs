@@ -11,6 +11,7 @@ public class Cover : MonoBehaviour
     private void Start()
     {
         UpdateCover();
+        UICamera.instance.onScreenSizeChanged -= UpdateCover;
         UICamera.instance.onScreenSizeChanged += UpdateCover;
     }
     //which is change the Overview cause camera again to set the width or hight when change the screen size
