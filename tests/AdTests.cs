@@ -1,4 +1,4 @@
-// Issue 5: rewarded videos, coin rewards and interstitials through AdController.
+// Rewarded videos, coin rewards and interstitials through AdController.
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;

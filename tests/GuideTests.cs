@@ -1,4 +1,4 @@
-// Issue 8: butterfly and coin rows, and their guides (level 1 has a butterfly row, level 3 a coin row).
+// Butterfly and coin rows, and their guides (level 1 has a butterfly row, level 3 a coin row).
 using System.Linq;
 using UnityEngine;
 using Xunit;

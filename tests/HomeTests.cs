@@ -1,4 +1,4 @@
-// Issue 9: the home screen, the menus, rating, quitting and the free-gift scheme.
+// The home screen, the menus, rating, quitting and the free-gift scheme.
 using System;
 using System.IO;
 using System.Linq;
@@ -8,7 +8,6 @@ using Xunit;
 
 public class HomeTests
 {
-    // A returning player on the home screen, furthest level `level` of sub-world 0.
     // A returning player whose saved furthest level is sub-world 0's level: the home screen.
     internal static void Home(int level, params string[] settings)
     {

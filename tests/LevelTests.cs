@@ -1,4 +1,4 @@
-// Issue 3: playing a level: the wheel, the grid, words found, hints, level complete, next level.
+// Playing a level: the wheel, the grid, words found, hints, level complete, next level.
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;

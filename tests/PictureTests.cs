@@ -1,4 +1,4 @@
-// Issue 7: picture words: picture hints, the picture download from the game's server, remote settings.
+// Picture words: picture hints, the picture download from the game's server, remote settings.
 using System;
 using System.Diagnostics;
 using System.IO;

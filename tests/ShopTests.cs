@@ -1,4 +1,4 @@
-// Issue 4: coins, the shop, purchases and promotions.
+// Coins, the shop, purchases and promotions.
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -41,8 +41,7 @@ public class ShopTests
         Assert.Equal(PurchaseEntranceType.CoinNotEnough_Hint, Purchaser.instance.purchaseEntranceType);
         string rows = string.Join("|", Regex.Matches(Play.Show(), "ShopItem\\(Clone\\)/\\w+ text=\"([^\"]*)\"").Select(m => m.Groups[1].Value));
         Assert.Equal("1200|50%|$ 1.99|600|$ 0.99|1500|20% extra|$ 1.99|3500|30% extra|$ 4.99", rows);
-        string printed = Play.Printed(() => Play.Click("BuyButton"));
-        Assert.Contains("[store] purchase coins_3500 -> refused", printed);
+        Assert.Contains("[store] purchase coins_3500 -> refused", Play.Printed(() => Play.Click("BuyButton")));
         Assert.True(Play.Shown("PurchaseFailure(Clone)"));
         Assert.Equal(0, CurrencyController.GetBalance());
     }

@@ -1,4 +1,4 @@
-// Issue 6: the daily spinner and the lucky spin.
+// The daily spinner and the lucky spin.
 using System;
 using System.Reflection;
 using EventCenters;
