@@ -26,9 +26,9 @@ namespace UnityEngine
 
         public static string persistentDataPath => Path.GetFullPath(Environment.GetEnvironmentVariable("GAME_DATA_DIR") ?? "./game-data");
 
-        internal static bool Android => string.Equals(Environment.GetEnvironmentVariable("GAME_PLATFORM"), "Android", StringComparison.OrdinalIgnoreCase);
+        internal static bool IsAndroid => string.Equals(Environment.GetEnvironmentVariable("GAME_PLATFORM"), "Android", StringComparison.OrdinalIgnoreCase);
 
-        public static RuntimePlatform platform => Android ? RuntimePlatform.Android : RuntimePlatform.LinuxPlayer;
+        public static RuntimePlatform platform => IsAndroid ? RuntimePlatform.Android : RuntimePlatform.LinuxPlayer;
 
         public static NetworkReachability internetReachability
             => Environment.GetEnvironmentVariable("GAME_OFFLINE") == "1" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -51,7 +51,7 @@ namespace UnityEngine
 
         public AndroidJavaObject(string className, params object[] args)
         {
-            if (!Application.Android) throw new Exception("JNI: no Java VM here, cannot use the Java class " + className);
+            if (!Application.IsAndroid) throw new Exception("JNI: no Java VM here, cannot use the Java class " + className);
             this.className = className;
         }
 

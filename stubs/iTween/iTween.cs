@@ -35,7 +35,7 @@ public static class iTween
         }
     }
 
-    class Tw
+    class Tween
     {
         public GameObject go;
         public string kind;
@@ -46,7 +46,7 @@ public static class iTween
         public Func<float, object> apply;
     }
 
-    static readonly List<Tw> live = new List<Tw>();
+    static readonly List<Tween> live = new List<Tween>();
     static readonly Action updater = Update;
     static int lastFrame;
 
@@ -185,7 +185,7 @@ public static class iTween
             return p =>
             {
                 for (int i = 0; i < gs.Length; i++)
-                    if (gs[i] != null) gs[i].color = p >= 1f ? e[i] : new Color(L(s[i].r, e[i].r, p), L(s[i].g, e[i].g, p), L(s[i].b, e[i].b, p), L(s[i].a, e[i].a, p));
+                    if (gs[i] != null) gs[i].color = p >= 1f ? e[i] : new Color(Lerp(s[i].r, e[i].r, p), Lerp(s[i].g, e[i].g, p), Lerp(s[i].b, e[i].b, p), Lerp(s[i].a, e[i].a, p));
                 return null;
             };
         });
@@ -193,15 +193,15 @@ public static class iTween
 
     static Func<float, object> To(Vector3 s, Vector3 e, Action<Vector3> set)
     {
-        return p => { set(p >= 1f ? e : new Vector3(L(s.x, e.x, p), L(s.y, e.y, p), L(s.z, e.z, p))); return null; };
+        return p => { set(p >= 1f ? e : new Vector3(Lerp(s.x, e.x, p), Lerp(s.y, e.y, p), Lerp(s.z, e.z, p))); return null; };
     }
 
-    static float L(float a, float b, float p) { return a + (b - a) * p; }
+    static float Lerp(float a, float b, float p) { return a + (b - a) * p; }
 
     static Vector3 OnPath(List<Vector3> pts, float p)
     {
         int n = pts.Count - 1;
-        if (n == 1) return new Vector3(L(pts[0].x, pts[1].x, p), L(pts[0].y, pts[1].y, p), L(pts[0].z, pts[1].z, p));
+        if (n == 1) return new Vector3(Lerp(pts[0].x, pts[1].x, p), Lerp(pts[0].y, pts[1].y, p), Lerp(pts[0].z, pts[1].z, p));
         int i = Math.Min((int)(p * n), n - 1);
         return CatmullRom(pts.ToArray(), i, p * n - i);
     }
@@ -209,10 +209,10 @@ public static class iTween
     static Vector3 CatmullRom(Vector3[] p, int i, float t)
     {
         Vector3 a = p[Math.Max(i - 1, 0)], b = p[i], c = p[Math.Min(i + 1, p.Length - 1)], d = p[Math.Min(i + 2, p.Length - 1)];
-        return new Vector3(Cr(a.x, b.x, c.x, d.x, t), Cr(a.y, b.y, c.y, d.y, t), Cr(a.z, b.z, c.z, d.z, t));
+        return new Vector3(CatmullRomAxis(a.x, b.x, c.x, d.x, t), CatmullRomAxis(a.y, b.y, c.y, d.y, t), CatmullRomAxis(a.z, b.z, c.z, d.z, t));
     }
 
-    static float Cr(float a, float b, float c, float d, float t)
+    static float CatmullRomAxis(float a, float b, float c, float d, float t)
     {
         return 0.5f * (2 * b + (c - a) * t + (2 * a - 5 * b + 4 * c - d) * t * t + (3 * b - a - 3 * c + d) * t * t * t);
     }
@@ -248,9 +248,9 @@ public static class iTween
     {
         Guard();
         // A new tween replaces a running one of the same kind on the same object.
-        if (kind != "value") foreach (Tw t in live) if (t.go == go && t.kind == kind) t.done = true;
+        if (kind != "value") foreach (Tween t in live) if (t.go == go && t.kind == kind) t.done = true;
         object loop = a["looptype"];
-        live.Add(new Tw
+        live.Add(new Tween
         {
             go = go, kind = kind, args = a, punch = punch, begin = begin,
             time = a.F("time", 1f), delay = a.F("delay", 0f), loop = loop != null && loop.ToString() == "loop"
@@ -262,7 +262,7 @@ public static class iTween
         Guard();
         float dt = Time.deltaTime;
         List<Exception> errors = null;
-        foreach (Tw t in live.ToArray())
+        foreach (Tween t in live.ToArray())
         {
             try { Step(t, dt); }
             catch (Exception e) { t.done = true; (errors = errors ?? new List<Exception>()).Add(e); }
@@ -271,7 +271,7 @@ public static class iTween
         if (errors != null) ExceptionDispatchInfo.Capture(errors.Count == 1 ? errors[0] : new AggregateException(errors)).Throw();
     }
 
-    static void Step(Tw t, float dt)
+    static void Step(Tween t, float dt)
     {
         if (t.done) return;
         if (t.go == null) { t.done = true; return; }
@@ -297,7 +297,7 @@ public static class iTween
     }
 
     // SendMessage semantics: no name or a destroyed target does nothing; the engine ignores missing receivers.
-    static void Send(Tw t, string key, object param)
+    static void Send(Tween t, string key, object param)
     {
         string method = t.args[key] as string;
         if (string.IsNullOrEmpty(method)) return;
