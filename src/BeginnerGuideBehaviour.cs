@@ -42,7 +42,7 @@ public class BeginnerGuideBehaviour : GuideBehaviour, IGuideBehaviour
     /// Ratio of screen width to the 1080 design width, read once when the object is created; a
     /// 720-wide screen gives 0.667.
     /// </summary>
-    private float scare = Screen.width / 1080f;
+    private float scale = Screen.width / 1080f;
 
     private RectTransform rectTransform;
 
@@ -59,8 +59,7 @@ public class BeginnerGuideBehaviour : GuideBehaviour, IGuideBehaviour
 
         var prefab = Resources.Load<BeginnerGuideBehaviour>("BeginnerGuideBehaviour");
 
-        var ins = Instantiate(prefab);
-        return ins;
+        return Instantiate(prefab);
     }
 
     public Button mGotItBtn;
@@ -102,10 +101,10 @@ public class BeginnerGuideBehaviour : GuideBehaviour, IGuideBehaviour
             AddRegion(Pan.instance.PanImage.rectTransform.position, Pan.instance.PanImage.rectTransform.rect.height / 2);
             if (WordRegion.instance.GetLineWords().Count > 0)
             {
-                AddRegion(GetLineWords(mLevelIndex).transform.position, GetLineWords(mLevelIndex).GetRegion());
+                AddRegion(GetLineWord(mLevelIndex).transform.position, GetLineWord(mLevelIndex).GetRegion());
             }
 
-            tipController.SetGuideDesc(GetLineWords(mLevelIndex).answer);
+            tipController.SetGuideDesc(GetLineWord(mLevelIndex).answer);
             linePath = GetAnswerPath(mLevelIndex);
 
             Vector3[] path = linePath.ToArray();
@@ -162,7 +161,7 @@ public class BeginnerGuideBehaviour : GuideBehaviour, IGuideBehaviour
          });
     }
 
-    LineWord GetLineWords(int index)
+    LineWord GetLineWord(int index)
     {
         return WordRegion.instance.GetLineWords()[index];
     }
@@ -170,7 +169,7 @@ public class BeginnerGuideBehaviour : GuideBehaviour, IGuideBehaviour
     private List<Vector3> GetAnswerPath(int index)
     {
         List<Vector3> pathList = new List<Vector3>();
-        LineWord lineWord = GetLineWords(index);
+        LineWord lineWord = GetLineWord(index);
 
         // Each letter takes the first pan letter with matching lowercase text, so repeated letters
         // reuse one tile. One unmatched letter empties the path.
@@ -215,16 +214,16 @@ public class BeginnerGuideBehaviour : GuideBehaviour, IGuideBehaviour
     {
         Vector2 wp = GetWorldPoint(worldPosition);
 
-        for (int i = 0; i < GetLineWords(mLevelIndex).answer.Length; i++)
+        for (int i = 0; i < GetLineWord(mLevelIndex).answer.Length; i++)
         {
             // Cell i is offset by i cells plus i gaps. With side 100, gap 10 and scale 1, cell 1
             // spans x+110 to x+210.
-            clipRect.Add(new Vector4(wp.x + i * clipRegion.height * scare+ WordRegion.instance.GetCellWidthAndSpace().y* i * scare, wp.y, wp.x + clipRegion.height * scare * (1+i)+ WordRegion.instance.GetCellWidthAndSpace().y * i * scare, wp.y + clipRegion.height * scare));
+            clipRect.Add(new Vector4(wp.x + i * clipRegion.height * scale+ WordRegion.instance.GetCellWidthAndSpace().y* i * scale, wp.y, wp.x + clipRegion.height * scale * (1+i)+ WordRegion.instance.GetCellWidthAndSpace().y * i * scale, wp.y + clipRegion.height * scale));
 
 
             // Stores the cell centre and a radius 5% larger than half the cell side.
-            clipCellRect.Add(new Vector4(((wp.x + i * clipRegion.height * scare + 15 * i) + wp.x + clipRegion.height * scare * (1 + i)) / 2f,
-                (wp.y + wp.y + clipRegion.height * scare) / 2f, clipRegion.height * scare / 2f * 1.05f, 0));
+            clipCellRect.Add(new Vector4(((wp.x + i * clipRegion.height * scale + 15 * i) + wp.x + clipRegion.height * scale * (1 + i)) / 2f,
+                (wp.y + wp.y + clipRegion.height * scale) / 2f, clipRegion.height * scale / 2f * 1.05f, 0));
         }
 
 
@@ -256,9 +255,7 @@ public class BeginnerGuideBehaviour : GuideBehaviour, IGuideBehaviour
     {
 
         
-        var o = Camera.main.WorldToScreenPoint(sPos);
-
-        return o;
+        return Camera.main.WorldToScreenPoint(sPos);
     }
 
     private void ShowLevelGuide()
@@ -281,7 +278,7 @@ public class BeginnerGuideBehaviour : GuideBehaviour, IGuideBehaviour
 
 		if (mRadius > 0.00001f) {
 			mMaterial.SetVector ("_Roundness", mRoundness);
-			mMaterial.SetFloat ("_Radius", mRadius * scare);
+			mMaterial.SetFloat ("_Radius", mRadius * scale);
 		}
     }
 
@@ -292,7 +289,6 @@ public class BeginnerGuideBehaviour : GuideBehaviour, IGuideBehaviour
 
     private void SetCellMask(Vector4 rect, string cellName)
     {
-        Vector4 v = new Vector4(rect.x * scare, rect.y * scare, rect.z * scare, rect.w * scare);
         mMaterial.SetVector(cellName, rect);
     }
 

@@ -65,7 +65,7 @@ public class ButterFlyCoinGuideController : GuideBehaviour, IGuideBehaviour
     /// Scales 1080-wide reference pixels to the current screen width. On a 720-pixel-wide screen
     /// this gives 720/1080 ≈ 0.667. It is read once, when the field initialises.
     /// </summary>
-    private float scare = Screen.width * 1.0f / 1080;
+    private float scale = Screen.width * 1.0f / 1080;
 
     /// <summary>
     /// The number of line points drawn in Update. RunFinggerAnim tweens it from 0 up to
@@ -85,9 +85,9 @@ public class ButterFlyCoinGuideController : GuideBehaviour, IGuideBehaviour
 
 
     //创建引导实例
-    public static ButterFlyCoinGuideController Create(MainController mainController, GuideScenesType type, int currenLe)
+    public static ButterFlyCoinGuideController Create(MainController mainController, GuideScenesType type, int lineIndex)
     {
-        // Loads the prefab from Resources and instantiates it. The currenLe argument is not used
+        // Loads the prefab from Resources and instantiates it. The lineIndex argument is not used
         // here.
         ButterFlyCoinGuideController obj = Resources.Load<ButterFlyCoinGuideController>("ButterFlyCoinGuideBehaviour");
         obj = Instantiate(obj);
@@ -222,11 +222,11 @@ public class ButterFlyCoinGuideController : GuideBehaviour, IGuideBehaviour
             "Great! Find word with butterfly first, collect as many '<color=#ffe720>Butterflies</color>' as you can.", 50);
 
             Vector2 bgPos = tipController.gameObject.GetComponent<RectTransform>().anchoredPosition;
-            Vector2 wordRegion = mTempRegion.GetCurrentActiveLineWord().gameObject.GetComponent<RectTransform>().anchoredPosition;
+            Vector2 wordPos = mTempRegion.GetCurrentActiveLineWord().gameObject.GetComponent<RectTransform>().anchoredPosition;
             // Places the tip 480 units above the active word's anchored position. Its x position
             // is kept.
             tipController.gameObject.GetComponent<RectTransform>().anchoredPosition
-            = new Vector2(bgPos.x, wordRegion.y + 480);
+            = new Vector2(bgPos.x, wordPos.y + 480);
             mGotItBtn.gameObject.SetActive(true);
         }
     }
@@ -283,9 +283,9 @@ public class ButterFlyCoinGuideController : GuideBehaviour, IGuideBehaviour
                 "Some levels have a '<color=#ffe720>Coin Word</color>' to find.", 0);
 
                 Vector2 bgPos = tipController.gameObject.GetComponent<RectTransform>().anchoredPosition;
-                Vector2 wordRegion = mTempRegion.GetCurrentActiveLineWord().gameObject.GetComponent<RectTransform>().anchoredPosition;
+                Vector2 wordPos = mTempRegion.GetCurrentActiveLineWord().gameObject.GetComponent<RectTransform>().anchoredPosition;
                 tipController.gameObject.GetComponent<RectTransform>().anchoredPosition
-                = new Vector2(bgPos.x, wordRegion.y + 480);
+                = new Vector2(bgPos.x, wordPos.y + 480);
                 mGotItBtn.gameObject.SetActive(true);
             }
         }
@@ -303,16 +303,16 @@ public class ButterFlyCoinGuideController : GuideBehaviour, IGuideBehaviour
         mTempRegion.Load(Bravivio.Utils.Load(world, subworld, level), world, subworld, level);
 
         // Makes the pan a circular hole in the mask. The radius is half the pan image's height and
-        // is scaled by scare in SetMask.
+        // is multiplied by scale in SetMask.
         AddRegion(Pan.instance.PanImage.rectTransform.position, Pan.instance.PanImage.rectTransform.rect.height / 2f);
         tipController.SetCustomGuideDesc(
         string.Format(
         "Connect the word \"<color=#ffe720>{0}</color>\" to collect a butterfly and earn <sprite=\"Default Sprite Asset\" name=\"Default Sprite Asset_13\">'s!"
         , mTempRegion.GetCurrentActiveLineWord().answer), 0);
         Vector2 bgPos = tipController.gameObject.GetComponent<RectTransform>().anchoredPosition;
-        Vector2 wordRegion = mTempRegion.GetCurrentActiveLineWord().gameObject.GetComponent<RectTransform>().anchoredPosition;
+        Vector2 wordPos = mTempRegion.GetCurrentActiveLineWord().gameObject.GetComponent<RectTransform>().anchoredPosition;
         tipController.gameObject.GetComponent<RectTransform>().anchoredPosition
-        = new Vector2(bgPos.x, wordRegion.y + 480);
+        = new Vector2(bgPos.x, wordPos.y + 480);
         mGotItBtn.gameObject.SetActive(false);
 
         TeachFingerImage.gameObject.SetActive(true);
@@ -368,11 +368,11 @@ public class ButterFlyCoinGuideController : GuideBehaviour, IGuideBehaviour
     private Vector3[] GetAnswerPath(int index)
     {
         List<Vector3> vector3s = new List<Vector3>();
-        LineWord lineWords = mTempRegion.GetCurrentActiveLineWord();
+        LineWord lineWord = mTempRegion.GetCurrentActiveLineWord();
         char word;
-        for (int i = 0; i < lineWords.answer.ToLower().Length; i++)
+        for (int i = 0; i < lineWord.answer.ToLower().Length; i++)
         {
-            word = lineWords.answer.ToLower()[i];
+            word = lineWord.answer.ToLower()[i];
             if (!SearchWordToList(word, vector3s))
             {
                 vector3s.Clear();
@@ -422,9 +422,9 @@ public class ButterFlyCoinGuideController : GuideBehaviour, IGuideBehaviour
         Vector2 pos = GetWorldPoint(worldPosition);
         for (int i = 0; i < mTempRegion.GetCurrentActiveLineWord().answer.Length; i++)
         {
-            clipRect.Add(new Vector4((pos.x + i * clipRegion.height * scare + WordRegion.instance.GetCellWidthAndSpace().y * i * scare), pos.y,
-            pos.x + clipRegion.height * scare * (1 + i) + WordRegion.instance.GetCellWidthAndSpace().y * i * scare, pos.y + clipRegion.height * scare));
-            clipCellRect.Add(new Vector4((pos.x + i * clipRegion.height * scare + 15 * i + pos.x + clipRegion.height * scare * (1 + i)) / 2, (pos.y + pos.y + clipRegion.height * scare) / 2, (clipRegion.height * scare / 2) * 1.05f, 0));
+            clipRect.Add(new Vector4((pos.x + i * clipRegion.height * scale + WordRegion.instance.GetCellWidthAndSpace().y * i * scale), pos.y,
+            pos.x + clipRegion.height * scale * (1 + i) + WordRegion.instance.GetCellWidthAndSpace().y * i * scale, pos.y + clipRegion.height * scale));
+            clipCellRect.Add(new Vector4((pos.x + i * clipRegion.height * scale + 15 * i + pos.x + clipRegion.height * scale * (1 + i)) / 2, (pos.y + pos.y + clipRegion.height * scale) / 2, (clipRegion.height * scale / 2) * 1.05f, 0));
         }
     }
 
@@ -463,8 +463,7 @@ public class ButterFlyCoinGuideController : GuideBehaviour, IGuideBehaviour
     {
         // Converts a world position to screen pixels using Camera.main. The returned vector keeps
         // depth in z.
-        Vector4 pos = Camera.main.WorldToScreenPoint(sPos);
-        return pos;
+        return Camera.main.WorldToScreenPoint(sPos);
     }
 
 
@@ -480,7 +479,7 @@ public class ButterFlyCoinGuideController : GuideBehaviour, IGuideBehaviour
         if (mRadius > 0.00001f)
         {
             mMaterial.SetVector("_Roundness", mRoundness);
-            mMaterial.SetFloat("_Radius", mRadius * scare);
+            mMaterial.SetFloat("_Radius", mRadius * scale);
         }
     }
 
@@ -504,8 +503,7 @@ public class ButterFlyCoinGuideController : GuideBehaviour, IGuideBehaviour
     /// </summary>
     private void SetCellMask(Vector4 rect, string cellName)
     {
-        Vector4 _Rect = new Vector4(rect.x * scare, rect.y * scare, rect.z * scare, rect.w * scare);
-        // The rect is written unscaled; the scaled _Rect is not used.
+        // The rect is written unscaled.
         mMaterial.SetVector(cellName, rect);
     }
 

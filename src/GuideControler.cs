@@ -111,8 +111,7 @@ public class GuideControler
 
 	private static string GetLevelFullName(int currentWorld, int currentSubWorld, int currentLevel)
 	{
-		string fullName = currentWorld + "-" + currentSubWorld + "-" + currentLevel;
-		return fullName;
+		return currentWorld + "-" + currentSubWorld + "-" + currentLevel;
 	}
 
 	//相关关卡
@@ -126,9 +125,7 @@ public class GuideControler
 	/// <returns></returns>
 	public static bool NeedGuide(string key)
 	{
-		bool guided = IsGuided(key);
-
-		return !guided;
+		return !IsGuided(key);
 	}
 
 	/// <summary>

@@ -32,8 +32,8 @@ public class GuideTipsController : MonoBehaviour {
         tipDesc.text = str;
         if (heightAdd != 0)
         {
-            Vector2 bgHeight = tipBg.GetComponent<RectTransform>().sizeDelta;
-            tipBg.GetComponent<RectTransform>().sizeDelta = new Vector2(bgHeight.x, bgHeight.y + heightAdd);
+            Vector2 bgSize = tipBg.GetComponent<RectTransform>().sizeDelta;
+            tipBg.GetComponent<RectTransform>().sizeDelta = new Vector2(bgSize.x, bgSize.y + heightAdd);
         }
     }
 }

@@ -109,7 +109,7 @@ public class GuideWordRegion : MonoBehaviour
         //计算布局
         //1. 列
         numCol = numWords <= 3 ? 1 : (numWords <= 9 ? 2 : 3);
-        numRow = (int) Mathf.Ceil ((float)numWords / (float)numCol) + 1;
+        numRow = (int) Mathf.Ceil ((float)numWords / numCol) + 1;
         int maxCellInWidth = 0;
         Debug.Log("numCol="+numCol+"   numRow="+numRow+"   numWords="+numWords);
         //计算单个格子的宽度
@@ -119,15 +119,15 @@ public class GuideWordRegion : MonoBehaviour
             maxCellInWidth = longestWord.Length;
         } else {
             int currentMaxCells = 0;
-            int currentNumRow = numRow - 1;//因为有一个光留出来为了放游戏结束的单词的
+            int rowsPerCol = numRow - 1;//因为有一个光留出来为了放游戏结束的单词的
             List<int> listNum = new List<int>();
             for (int i = 1; i <= numCol; i++) {
                 int maxInRow = 0;
-                for (int j = 1; j <= currentNumRow; j++) {
+                for (int j = 1; j <= rowsPerCol; j++) {
                     // Columns are filled top to bottom in sorted order, so column i holds indices
                     // (i-1)*rows .. i*rows-1; e.g. 7 words in 4 rows gives column 2 indices 4..7,
                     // where 7 is past the end and skipped.
-                    int currentIndex = currentNumRow * (i - 1) + j-1;
+                    int currentIndex = rowsPerCol * (i - 1) + j-1;
                     if (currentIndex < numWords && maxInRow < tempWordList[currentIndex].Length)
                     {
                         maxInRow = tempWordList[currentIndex].Length;
@@ -143,27 +143,27 @@ public class GuideWordRegion : MonoBehaviour
         if (numCol > 1) {
             // Width in cell units: cells, a 0.06 gap between cells in a column, and a 0.4 gap
             // between columns. E.g. 9 cells over 2 columns gives 9 + 7*0.06 + 0.4 = 9.82.
-            float _width2 = maxCellInWidth + ((maxCellInWidth - numCol) * 0.06f) + (numCol - 1) * 0.4f;
-            cellSize = (rt.rect.width) / (_width2);
+            float widthInCells = maxCellInWidth + ((maxCellInWidth - numCol) * Const.CELL_GAP_COEF) + (numCol - 1) * Const.COL_GAP_COEF;
+            cellSize = (rt.rect.width) / (widthInCells);
             //算高度，看看wordlist里面的格子有没有显示得下，如果不行就把cellsize设成高度算出来那个值
-            float _height2 = rt.rect.height / (numRow + (numRow + 1) * 0.06f);
+            float byHeight = rt.rect.height / (numRow + (numRow + 1) * Const.CELL_GAP_COEF);
             // When height is the tighter limit, the narrower grid is centred by offsetting the
             // first column.
-            if (_height2 < cellSize) {
-                cellSize = _height2;
-                startFirstColX = ((rt.rect.width) - (cellSize * _width2)) / 2;
+            if (byHeight < cellSize) {
+                cellSize = byHeight;
+                startFirstColX = ((rt.rect.width) - (cellSize * widthInCells)) / 2;
             }
         } else {
             // One column: size from height (0.06 gaps plus 0.8 spare), shrinking to fit the widest
             // row if needed; hasLongLine then switches to even vertical spacing.
-            cellSize = rt.rect.height / (numRow + (numRow - 1) * 0.06f + 0.8f);
-            float maxWidth = rt.rect.width / (maxCellInWidth + (maxCellInWidth - 1) * 0.06f);
-            if (maxWidth < cellSize) {
+            cellSize = rt.rect.height / (numRow + (numRow - 1) * Const.CELL_GAP_COEF + 0.8f);
+            float byWidth = rt.rect.width / (maxCellInWidth + (maxCellInWidth - 1) * Const.CELL_GAP_COEF);
+            if (byWidth < cellSize) {
                 hasLongLine = true;
-                cellSize = maxWidth;
+                cellSize = byWidth;
             }
         }
-        cellSpace = cellSize * 0.06f;
+        cellSpace = cellSize * Const.CELL_GAP_COEF;
         Debug.Log("格子的间距是 cellSpace=" + cellSpace + "   格子的大小cellsize =" + cellSize + "开始坐标：startFirstColx=" + startFirstColX);
         //格子行间距 = （rt.rect.height - cellSize * numRow) / (numRow + 1）
         int count = 0;
@@ -196,14 +196,14 @@ public class GuideWordRegion : MonoBehaviour
         }
 
         this.SetLinesPosition ();
-        MarkedSpecialItem();
+        MarkSpecialItem();
     }
 
     /// <summary>
     /// Picks which answer row carries the level reward, only on the latest level and only if this
     /// level's reward was not yet given.
     /// </summary>
-    private void MarkedSpecialItem()
+    private void MarkSpecialItem()
     {
         int index = -1;
         AnswerRewardType type = gameLevel.rewardType;
@@ -219,9 +219,7 @@ public class GuideWordRegion : MonoBehaviour
             {
                 // The int overload of Random.Range excludes its upper bound, so the last (longest)
                 // word is never picked here.
-                int i = UnityEngine.Random.Range(0, wordList.Count - 1);
-                
-                index = i;
+                index = UnityEngine.Random.Range(0, wordList.Count - 1);
             }
         }
 
@@ -267,50 +265,49 @@ public class GuideWordRegion : MonoBehaviour
             float[] startX = new float[numCol];
             startX [0] = startFirstColX;
             Debug.Log(0 + "  startX[i]=" + startX[0]);
-            int currentCellInRow = (int)numRow - 1;
+            int rowsPerCol = numRow - 1;
             for (int i = 1; i < numCol; i++) 
             {
                 //找到前列的单词的长度
-                LineWord longest = lines[currentCellInRow * i - 1];
+                LineWord widest = lines[rowsPerCol * i - 1];
                 // Each column starts after the widest row of the previous column plus a 0.4-cell
                 // gap.
-                for (int j = currentCellInRow * (i - 1); j <= currentCellInRow * i - 1; j++) 
+                for (int j = rowsPerCol * (i - 1); j <= rowsPerCol * i - 1; j++) 
                 {
-                    if (longest.lineWidth < lines[j].lineWidth)
+                    if (widest.lineWidth < lines[j].lineWidth)
                     {
-                        longest = lines[j];
+                        widest = lines[j];
                     }
                 }
-                startX[i] = startX[i - 1] + longest.lineWidth + cellSize * 0.4f;
+                startX[i] = startX[i - 1] + widest.lineWidth + cellSize * Const.COL_GAP_COEF;
             }
             
                 for (int k = 0; k < lines.Count; k++) {
                 float currentX = 0;
                 float currentY = 0;
-                float Ydvalue = 0;
-                    Ydvalue = (rt.rect.height - cellSize * numRow) / (numRow + 1);//整个区域中格子所占的高度为（rt.rect.height - cellSize * numRow),行与行直接的间距为Ydvalue
+                float rowGap = (rt.rect.height - cellSize * numRow) / (numRow + 1);//整个区域中格子所占的高度为（rt.rect.height - cellSize * numRow),行与行直接的间距为rowGap
                 if (k != (lines.Count -1))
                 {
-                    int maxIndex;
-                    int longest;
+                    int column;
+                    int row;
                     
                     // Maps index k to its column and to a row counted from the bottom, so the
                     // first word of each column sits highest.
-                    maxIndex = k / currentCellInRow;
-                    longest = currentCellInRow - 1 - k % currentCellInRow;
+                    column = k / rowsPerCol;
+                    row = rowsPerCol - 1 - k % rowsPerCol;
 
-                    currentX = startX[maxIndex];
-                    currentY = (longest + 1) * Ydvalue + longest * cellSize;
+                    currentX = startX[column];
+                    currentY = (row + 1) * rowGap + row * cellSize;
                     
                 }
                 else
                 {
                     //每列的中心点连起来是一条,最后一个放中间
-                    float _width = lines[k].lineWidth;
-                    currentX = (rt.rect.width - _width) / 2;
+                    float lineWidth = lines[k].lineWidth;
+                    currentX = (rt.rect.width - lineWidth) / 2;
                     // 0 % numRow is 0, so this is always the top row.
-                    int longest = numRow - 1 - 0 % numRow;
-                    currentY = (longest + 1) * Ydvalue + longest * cellSize;
+                    int row = numRow - 1 - 0 % numRow;
+                    currentY = (row + 1) * rowGap + row * cellSize;
                 }
                 lines[k].transform.localPosition = new Vector2(currentX,currentY);
             };
@@ -323,14 +320,14 @@ public class GuideWordRegion : MonoBehaviour
                 float starty;
                 if (hasLongLine) 
                 {
-                    float Ydvalue = (rt.rect.height - numRow * cellSize) / (numRow + 1);
-                    starty = Ydvalue + (cellSize + Ydvalue) * (numRow - i - 1);
+                    float rowGap = (rt.rect.height - numRow * cellSize) / (numRow + 1);
+                    starty = rowGap + (cellSize + rowGap) * (numRow - i - 1);
                 } 
                 else 
                 {
                     // Compact stacking: 0.4-cell bottom margin, then rows one cell plus a 0.06 gap
                     // apart, first word on top.
-                    starty = (0.4f * cellSize) + (cellSize + cellSize * 0.06f) * (numRow - i - 1);
+                    starty = (0.4f * cellSize) + (cellSize + cellSize * Const.CELL_GAP_COEF) * (numRow - i - 1);
                 }
                 lines[i].transform.localPosition = new Vector2(startx, starty);
             }
