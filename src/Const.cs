@@ -19,5 +19,5 @@ public class Const
     public const float COL_GAP_COEF = 0.4f;
     public const int HINT_COST_FIRST = 60;
     public const int HINT_COST_SECOND = 120;
-    public const int HINT_COST_Third = 180;
+    public const int HINT_COST_THIRD = 180;
 }

@@ -25,7 +25,7 @@ public class GetPictionaryUriListener : IBaseRequestListener
 			// The list is saved before the downloads start, so words are recorded even if their
 			// files never arrive.
 			QSingleton<PictionaryManager>.Instance ().AddNewAnswers (mData.pictionary);
-			QSingleton<PictionaryManager>.Instance ().StartDowmPng (mData.pictionary, mData.preUrl);
+			QSingleton<PictionaryManager>.Instance ().StartDownloadPng (mData.pictionary, mData.preUrl);
 		}
 	}
 

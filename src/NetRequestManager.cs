@@ -73,7 +73,7 @@ public class NetRequestManager : MonoBehaviour
 		if (string.IsNullOrEmpty (www.error)) {
 			string data = System.Text.Encoding.UTF8.GetString (www.bytes);
 			Debug.Log (typeOfT + " Data = " + data);
-			HandleRespon (request, data, typeOfT, callback);
+			HandleResponse (request, data, typeOfT, callback);
 		} else if (callback != null) {
 			callback.OnRequestError (request, "-1", www.error);
 		}
@@ -106,7 +106,7 @@ public class NetRequestManager : MonoBehaviour
 		if (string.IsNullOrEmpty (www.error)) {
 			string data = System.Text.Encoding.UTF8.GetString (www.bytes);
 			Debug.Log (typeOfT + " Data = " + data);
-			HandleRespon (request, data, typeOfT, callback);
+			HandleResponse (request, data, typeOfT, callback);
 		} else if (callback != null) {
 			callback.OnRequestError (request, "-1", www.error);
 		}
@@ -159,7 +159,7 @@ public class NetRequestManager : MonoBehaviour
 				}
 				Debug.Log (typeOfT + " Data = " + data);
 				if (mBaseResp != null && mBaseResp.resultCode == "200") {
-				     HandleRespon (request, data, typeOfT, callback);				
+				     HandleResponse (request, data, typeOfT, callback);				
 				}				
 				else if (callback != null) {
 					callback.OnRequestError (request, mBaseResp != null ? mBaseResp.resultCode : "-1", mBaseResp != null ? mBaseResp.resultDesc : data);
@@ -232,11 +232,11 @@ public class NetRequestManager : MonoBehaviour
 		www.Dispose ();
 	}
 
-	private static void HandleRespon (Bravivio.BaseReq request, string responData, System.Type typeOfT, IBaseRequestListener callback)
+	private static void HandleResponse (Bravivio.BaseReq request, string responseData, System.Type typeOfT, IBaseRequestListener callback)
 	{
 		// Parses into the requested type, which must derive from BaseResp or else only an error is
 		// logged and no callback runs.
-		object result = JsonMapper.ToObject (responData, typeOfT);
+		object result = JsonMapper.ToObject (responseData, typeOfT);
 		BaseResp mResp = result as BaseResp;
 		if (mResp != null) {
 			if (mResp.resultCode == "200") {

@@ -25,11 +25,11 @@ public class PictionaryCell : MonoBehaviour
 
     void Start()
     {
-        // Below level 6 the sprites come from the preloaded info in GetmPreInfo. From level 6 on
+        // Below level 6 the sprites come from the preloaded info in GetPreInfo. From level 6 on
         // they are loaded from the paths GetImagePath returns.
         if (Utils.GetHighestLevel() < 6)
         {
-            mInfo = PictionaryManager.Instance().GetmPreInfo();
+            mInfo = PictionaryManager.Instance().GetPreInfo();
         }
     }
 
@@ -42,7 +42,7 @@ public class PictionaryCell : MonoBehaviour
         {
             if (Utils.GetHighestLevel() < 6)
             {
-                mInfo = PictionaryManager.Instance().GetmPreInfo();
+                mInfo = PictionaryManager.Instance().GetPreInfo();
                 foreach (LocalPictionaryInfo.PictionaryLocalInfo info in mInfo.wordsList)
                 {
                     // The match ignores case and does not stop at the first hit, so if several
@@ -135,15 +135,15 @@ public class PictionaryCell : MonoBehaviour
     /// </summary>
     public void OnSmallImageStatusChanged(bool needShowBigUI = false)
     {
-        Sprite sprite = null;
-        Sprite sprite2 = null;
+        Sprite smallSprite = null;
+        Sprite bigSprite = null;
 
         //小图的更改是填充数据之后的事件 获取的单词对应的图片还是默认图
         //获取数据
 
         string bigPath = string.Empty;
 
-        mInfo = PictionaryManager.Instance().GetmPreInfo();
+        mInfo = PictionaryManager.Instance().GetPreInfo();
         if (mInfo != null && mInfo.wordsList != null && mInfo.wordsList.Count > 0)
         {
             foreach (LocalPictionaryInfo.PictionaryLocalInfo info in mInfo.wordsList)
@@ -151,39 +151,39 @@ public class PictionaryCell : MonoBehaviour
                 if (info.word.ToUpper().Equals(pictionaryWord.ToUpper()))
                 {
                     //单词替换 修改小图
-                    sprite = info.wordSpriteS;
-                    sprite2 = info.wordSpriteL;
+                    smallSprite = info.wordSpriteS;
+                    bigSprite = info.wordSpriteL;
                 }
             }
         }
 
-        if (sprite == null)
+        if (smallSprite == null)
         {
             if (needShowBigUI)
             {
                 // This is fetched only when the big view is wanted. When the preloaded list
-                // matched, sprite2 is used instead and bigPath stays empty.
+                // matched, bigSprite is used instead and bigPath stays empty.
                 bigPath = PictionaryManager.Instance().GetImagePath(pictionaryWord)[1];
             }
 
             var smallPath = PictionaryManager.Instance().GetImagePath(pictionaryWord)[0];
             if (!string.IsNullOrEmpty(smallPath))
             {
-                sprite = PictionaryManager.Instance().GetLocalPictionarySprite(smallPath);
+                smallSprite = PictionaryManager.Instance().GetLocalPictionarySprite(smallPath);
             }
         }
 
         // If neither source yields a sprite, the current small image is kept.
-        if (sprite != null)
+        if (smallSprite != null)
         {
             //获取小图片
-            GetComponent<HintSmallImageAnim>().SmallHintImageShow(sprite);
+            GetComponent<HintSmallImageAnim>().SmallHintImageShow(smallSprite);
         }
 
         if (needShowBigUI)
         {
             //延迟一段时间之后（0.6秒）显示大图
-            StartCoroutine(DelayShowBigUI(bigPath, sprite2));
+            StartCoroutine(DelayShowBigUI(bigPath, bigSprite));
         }
     }
 

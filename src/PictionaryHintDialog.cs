@@ -35,10 +35,10 @@ public class PictionaryHintDialog : Dialog
         DateTime mActionTime = CUtils.GetDateTime(CUtils.GetActionTime("LastPropDiscountTime"));
         int lastHour = CPlayerPrefs.GetInt("LastPropDiscountTime");
         int lastDiscount = CPlayerPrefs.GetInt("LastPropDiscount");
-        int lastTime = Prefs.levelUsePictureHintNum;
+        int usedCount = Prefs.levelUsePictureHintNum;
         // The base price rises with uses this level: 60 for the first, 120 for the second, 180
         // after that.
-        int needBallance = lastTime <= 0 ? 60 : (lastTime <= 1 ? 120 : 180);
+        int needBallance = usedCount <= 0 ? Const.HINT_COST_FIRST : (usedCount <= 1 ? Const.HINT_COST_SECOND : Const.HINT_COST_THIRD);
 
         TimeSpan mShowTime = mActionTime + new TimeSpan(lastHour, 0, 0) - System.DateTime.Now;
         // The discount applies while action time + lastHour hours is more than 1 s ahead. A 40%

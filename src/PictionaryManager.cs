@@ -134,7 +134,7 @@ public class PictionaryManager : QSingleton<PictionaryManager>,IBaseRequestListe
 		int pos_level = 0;
 		for (int world = 0; world <= 1; world++) {
 
-			for (int subworld = 0; subworld < 5; subworld++) {
+			for (int subworld = 0; subworld < Const.NUM_SUBWORLD; subworld++) {
 
 				int numLevelsSub = Bravivio.Utils.GetNumLevels (world, subworld);
 
@@ -158,8 +158,7 @@ public class PictionaryManager : QSingleton<PictionaryManager>,IBaseRequestListe
 			}
 		}
 		// A number beyond the last level falls through as {0,0,0}, which is the first level.
-		int[] index = { pos_world, pos_subworld, pos_level };
-		return index;
+		return new int[] { pos_world, pos_subworld, pos_level };
 
 	}
 	#endregion
@@ -195,7 +194,7 @@ public class PictionaryManager : QSingleton<PictionaryManager>,IBaseRequestListe
 	#endregion
 
 	//多线程下载图片
-	public void StartDowmPng (List<Pictionary> mImagelist, string preUrl)
+	public void StartDownloadPng (List<Pictionary> mImagelist, string preUrl)
 	{
 		HttpDownload httpDownload = new HttpDownload ();
 		// Sets the limits for the whole process, with 20 worker threads and 5 I/O threads.
@@ -213,8 +212,8 @@ public class PictionaryManager : QSingleton<PictionaryManager>,IBaseRequestListe
 				DownLoaderEnum downLoaderEnumL = new DownLoaderEnum (preUrl + mImagelist [i].pic_L, path);
 				DownLoaderEnum downLoaderEnumS = new DownLoaderEnum (preUrl + mImagelist [i].pic_S, path);
 				// Each picture gets its own pool job, and no completion is reported back.
-				ThreadPool.QueueUserWorkItem (new WaitCallback (httpDownload.HttpDownloader), downLoaderEnumL);
-				ThreadPool.QueueUserWorkItem (new WaitCallback (httpDownload.HttpDownloader), downLoaderEnumS);
+				ThreadPool.QueueUserWorkItem (httpDownload.HttpDownloader, downLoaderEnumL);
+				ThreadPool.QueueUserWorkItem (httpDownload.HttpDownloader, downLoaderEnumS);
 			}
 		}
 
@@ -227,8 +226,7 @@ public class PictionaryManager : QSingleton<PictionaryManager>,IBaseRequestListe
 	{
 		// Blocks the calling thread until the local file has been read, see ResLoader.
 		Texture2D t = ResLoader.DownloadSync (filePath).texture;
-		Sprite sp = Sprite.Create (t, new Rect (0, 0, t.width, t.height), new Vector2 (0.5f, 0.5f));
-		return sp;
+		return Sprite.Create (t, new Rect (0, 0, t.width, t.height), new Vector2 (0.5f, 0.5f));
 	}
 
 
@@ -250,9 +248,9 @@ public class PictionaryManager : QSingleton<PictionaryManager>,IBaseRequestListe
 					if (!IsInPictionaryFolder (p.pic_L) || !IsInPictionaryFolder (p.pic_S)) {
 						continue;
 					}
-					FileInfo fileInfo = new FileInfo (Application.persistentDataPath + "/" + "Pictionary/" + p.pic_L);
-					FileInfo fileName = new FileInfo (Application.persistentDataPath + "/" + "Pictionary/" + p.pic_S);
-					if (fileInfo.Exists && fileName.Exists) {
+					FileInfo largeFile = new FileInfo (Application.persistentDataPath + "/" + "Pictionary/" + p.pic_L);
+					FileInfo smallFile = new FileInfo (Application.persistentDataPath + "/" + "Pictionary/" + p.pic_S);
+					if (largeFile.Exists && smallFile.Exists) {
 						path [0] = Application.persistentDataPath + "/" + "Pictionary/" + p.pic_S;
 						path [1] = Application.persistentDataPath + "/" + "Pictionary/" + p.pic_L;
 
@@ -266,7 +264,7 @@ public class PictionaryManager : QSingleton<PictionaryManager>,IBaseRequestListe
 	}
 
 	//预制的图片的东西
-	public LocalPictionaryInfo GetmPreInfo ()
+	public LocalPictionaryInfo GetPreInfo ()
 	{
 		if (mInfo == null) {
 			// Loaded once and cached. Resources.Load gives null when the prefab is missing, and
@@ -280,7 +278,7 @@ public class PictionaryManager : QSingleton<PictionaryManager>,IBaseRequestListe
 	//判断这个单词是否有图片。。之后根据这个判断是否预先的请求这个单词的图片
 	public bool IsWordHasPictures (string word)
 	{
-		GetmPreInfo ();
+		GetPreInfo ();
 		if (mInfo != null) {
 			// Pictures bundled with the game count first. Downloaded ones count only when both
 			// files exist on disk.
@@ -297,9 +295,9 @@ public class PictionaryManager : QSingleton<PictionaryManager>,IBaseRequestListe
 					if (!IsInPictionaryFolder (p.pic_L) || !IsInPictionaryFolder (p.pic_S)) {
 						continue;
 					}
-					FileInfo fileInfo = new FileInfo (Application.persistentDataPath + "/" + "Pictionary/" + p.pic_L);
-					FileInfo fileName = new FileInfo (Application.persistentDataPath + "/" + "Pictionary/" + p.pic_S);
-					if (fileInfo.Exists && fileName.Exists) {
+					FileInfo largeFile = new FileInfo (Application.persistentDataPath + "/" + "Pictionary/" + p.pic_L);
+					FileInfo smallFile = new FileInfo (Application.persistentDataPath + "/" + "Pictionary/" + p.pic_S);
+					if (largeFile.Exists && smallFile.Exists) {
 						return true;
 					}
 				}
@@ -315,13 +313,11 @@ public class PictionaryManager : QSingleton<PictionaryManager>,IBaseRequestListe
 	/// <returns>The persistent pictionary info.</returns>
 	private List<Pictionary> GetPersistentPictionaryInfo ()
 	{
-		List<Pictionary> mList;
 		// GetString returns an empty string when the key is absent, and that case yields null
 		// here.
 		string mJsonList = PlayerPrefs.GetString (persistentKey);
 		if (!string.IsNullOrEmpty (mJsonList)) {
-			mList = JsonMapper.ToObject<List<Pictionary>> (mJsonList);
-			return mList;
+			return JsonMapper.ToObject<List<Pictionary>> (mJsonList);
 		}
 		return null;
 	}
