@@ -38,9 +38,8 @@ public class Cell : MonoBehaviour
     void Awake()
     {
         mBackground = GetComponent<Image> ();
-        int tempWorld = GameState.currentWorld;
         // The revealed-cell sprite depends on the world current when the cell wakes.
-        ShowAnswerSprite=Bravivio.Utils.GetLetterSprite(tempWorld);
+        ShowAnswerSprite=Bravivio.Utils.GetLetterSprite(GameState.currentWorld);
 
     }
 
@@ -131,7 +130,7 @@ public class Cell : MonoBehaviour
     /// <summary>
     /// Returns true only when a butterfly was actually removed.
     /// </summary>
-    public bool RemoveButtery()
+    public bool RemoveButterfly()
     {
         if (hasButterfly && mButterfly != null)
         {
@@ -142,7 +141,7 @@ public class Cell : MonoBehaviour
         return false;
     }
 
-    public void AddButtery(Butterfly butterfly)
+    public void AddButterfly(Butterfly butterfly)
     {
         if (this.mPictionaryCell == null)
         {

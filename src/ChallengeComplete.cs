@@ -45,14 +45,13 @@ public class ChallengeComplete : Dialog
 
     private CoinsReward coinsReward;
 
-    private static CoinsReward.OnAnimCompleted mx;
     protected override void Awake()
     {
         base.Awake();
         // Moves left pay 25 coins each, so 4 moves left gives 100 on top of the fixed 210.
         this.stepRewardCoins = WordRegion.instance.stepCount * 25;
         this.totalScore_txt.text = "0";
-        this.ShwoUI();
+        this.ShowUI();
         this.proceedBtn.onClick.AddListener(this.ProceedBtnOnClick);
         // Hidden until the level-reward count-up finishes, so the payout cannot start before the
         // numbers are shown.
@@ -68,7 +67,7 @@ public class ChallengeComplete : Dialog
         LevelModeUtil.GetSingleton().CheckLevelMode(true);
     }
 
-    public void ShwoUI()
+    public void ShowUI()
     {
     }
 
@@ -130,8 +129,7 @@ public class ChallengeComplete : Dialog
         CanvasRenderer[] componentsInChildren = tr.GetComponentsInChildren<CanvasRenderer>();
         for (int i = 0; i < componentsInChildren.Length; i++)
         {
-            CanvasRenderer tr2 = componentsInChildren[i];
-            StartCoroutine(this.LerpAlpha(tr2));
+            StartCoroutine(this.LerpAlpha(componentsInChildren[i]));
         }
     }
 
@@ -142,7 +140,7 @@ public class ChallengeComplete : Dialog
     private IEnumerator LerpAlpha(CanvasRenderer canvas)
     {
         float alpha = 0f;
-        while ((double)alpha <= 1.0)
+        while (alpha <= 1.0)
         {
             alpha += 0.02f;
             canvas.SetAlpha(alpha);
@@ -157,13 +155,13 @@ public class ChallengeComplete : Dialog
         this.rewardContent.gameObject.SetActive(true);
         // The coin reward is cloned under rewardContent and stretched to fill it by zeroing both
         // offsets.
-        GameObject gameObject = Object.Instantiate<GameObject>(this.mCoinReward);
-        gameObject.transform.SetParent(this.rewardContent);
-        gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-        gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
-        gameObject.GetComponent<RectTransform>().offsetMax = new Vector2(0f, 0f);
-        gameObject.GetComponent<RectTransform>().offsetMin = new Vector2(0f, 0f);
-        this.coinsReward = gameObject.GetComponent<CoinsReward>();
+        GameObject coinRewardGo = Object.Instantiate<GameObject>(this.mCoinReward);
+        coinRewardGo.transform.SetParent(this.rewardContent);
+        coinRewardGo.transform.localScale = new Vector3(1f, 1f, 1f);
+        coinRewardGo.transform.localPosition = new Vector3(0f, 0f, 0f);
+        coinRewardGo.GetComponent<RectTransform>().offsetMax = new Vector2(0f, 0f);
+        coinRewardGo.GetComponent<RectTransform>().offsetMin = new Vector2(0f, 0f);
+        this.coinsReward = coinRewardGo.GetComponent<CoinsReward>();
         if (this.coinsReward != null)
         {
             // The next level loads only after the coin animation completes.

@@ -7,7 +7,6 @@ public class FirstLevelReward : Dialog
 {
     public GameObject mWatchVideoArea;
 
-    private static System.Action<bool> km;
 
     protected override void Start()
     {

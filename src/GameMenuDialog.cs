@@ -1,10 +1,8 @@
 using UnityEngine;
-using static Timer;
 
 public class GameMenuDialog : Dialog
 {
     public GameObject mRemoveAD;
-    private static Task no;
     protected override void Start()
     {
         base.Start();

@@ -90,7 +90,7 @@ public class LineWord : MonoBehaviour
         {
             mButterfly = Instantiate(MonoUtils.instance.butterfly);
             Attach(mButterfly.transform, cell, mButterfly.moveY);
-            cell.AddButtery(mButterfly);
+            cell.AddButterfly(mButterfly);
         }
     }
 
@@ -119,7 +119,7 @@ public class LineWord : MonoBehaviour
         foreach (Cell cell in cells)
         {
             cell.RemoveCoin();
-            cell.RemoveButtery();
+            cell.RemoveButterfly();
         }
         mCoin = null;
         mButterfly = null;

@@ -2,7 +2,6 @@ using UnityEngine;
 
 public class ScreenShootShareUtil : QMonoSingleton<ScreenShootShareUtil>
 {
-	private static Timer.Task oj ;
 
     public void ShareScreenShootOfDelay(float delayTime = 0f)
     {
