@@ -16,7 +16,7 @@ public class AdAnalyticsUtils {
 		string format = isShow ? "WG_{0}_{1}_{2}_Show" : "WG_{0}_{1}_{2}_Click";
 		// int.Parse throws on a null or non-numeric id. Example: show, id "2", type 3, source "am"
 		// gives "WG_EndGame_Interstitial_am_Show".
-		return string.Format(format, GetAdPlaceName(int.Parse(adplaceid), placeName), GetAddType(adType), adSource);
+		return string.Format(format, GetAdPlaceName(int.Parse(adplaceid), placeName), GetAdType(adType), adSource);
 	}
 
 	public static string GetAppsFlyerAction(bool isShow, string adplaceid, string placeName, int adType, string unitId, string adSource) 
@@ -24,7 +24,7 @@ public class AdAnalyticsUtils {
 		// Same as GetAdAction with the unit id in angle brackets:
 		// "WG_EndGame_Interstitial_<u1>_am_Show".
 		string format = isShow ? "WG_{0}_{1}_<{2}>_{3}_Show" : "WG_{0}_{1}_<{2}>_{3}_Click";
-		return string.Format(format, GetAdPlaceName(int.Parse(adplaceid), placeName), GetAddType(adType), unitId, adSource);
+		return string.Format(format, GetAdPlaceName(int.Parse(adplaceid), placeName), GetAdType(adType), unitId, adSource);
 	}
 
 	private static string GetAdPlaceName(int adplaceId, string placeName)
@@ -44,13 +44,13 @@ public class AdAnalyticsUtils {
 		}
 	}
 
-	private static string GetAddType(int adType)
+	private static string GetAdType(int adType)
 	{
 		switch (adType)
 		{
-			case 2:  return "Banner";
-			case 3:  return "Interstitial";
-			case 4:  return "Video";
+			case AdType.TYPE_BANNER:  return "Banner";
+			case AdType.TYPE_INTERSTITIAL:  return "Interstitial";
+			case AdType.TYPE_REWARD_VIDEO:  return "Video";
 			default:
 				return "Other";
 		}

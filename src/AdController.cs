@@ -71,7 +71,7 @@ public class AdController : MonoBehaviour
 
             AdConfigManager.init();
             // isInited must be true before LoadSomeAd runs. The banner request goes back through
-            // IsExit, which would call Init again while the flag was still false.
+            // IsExist, which would call Init again while the flag was still false.
             isInited = true;
             InterstitialImpressions = 0;
             BannerIsShow = false;
@@ -197,7 +197,7 @@ public class AdController : MonoBehaviour
     /// </summary>
     /// <param name="placeId"></param>
     /// <returns></returns>
-    private bool IsExit(string placeId)
+    private bool IsExist(string placeId)
     {
         // Lazily initialises if a caller arrives before Start has run.
         if (adWrapperDic == null || !isInited)
@@ -227,7 +227,7 @@ public class AdController : MonoBehaviour
     private AdWrapper UseAdManager(string placeId, OnRequestListenerWrapper requestListenerWrapper = null, OnActionListener actionListener = null)
     {
         // Null listeners leave the ones an existing wrapper already holds in place.
-        return IsExit(placeId) ? adWrapperDic[placeId].SetRequestListenerWrapper(requestListenerWrapper).SetActionListener(actionListener)
+        return IsExist(placeId) ? adWrapperDic[placeId].SetRequestListenerWrapper(requestListenerWrapper).SetActionListener(actionListener)
                                 : CreateNewAd(placeId, requestListenerWrapper, actionListener);
     }
     #endregion

@@ -5,17 +5,17 @@ public class AnalyticsUtils
     /// <summary>
     /// 通用发送事件的函数
     /// </summary>
-    /// <param name="cateGory"></param>
+    /// <param name="category"></param>
     /// <param name="action"></param>
     /// <param name="label"></param>
     /// <param name="appsFlyerEvent"></param>
     /// <param name="canSendAppsflyer"></param>
     /// <param name="value"></param>
-    public static void SendAnalyticsEvent(string cateGory, string action, string label, string appsFlyerEvent,bool canSendAppsflyer, int value = 0)
+    public static void SendAnalyticsEvent(string category, string action, string label, string appsFlyerEvent,bool canSendAppsflyer, int value = 0)
     {
         // Every event goes to Google Analytics; the AppsFlyer call below only happens when
         // canSendAppsflyer is true.
-        GaAnalyticsV4.SendGAData(cateGory, action, label, value);
+        GaAnalyticsV4.SendGAData(category, action, label, value);
 
         //value传0即可,value是GA预留参数
         if (canSendAppsflyer)

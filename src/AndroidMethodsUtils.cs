@@ -45,8 +45,7 @@ public class AndroidMethodsUtils
 		using AndroidJavaClass jc = new AndroidJavaClass("android.os.Build" + (innerClass == null ? string.Empty : "$" + innerClass));
 
 		// T must match the Java field type, e.g. int for SDK_INT.
-		T ret = jc.GetStatic<T>(name);
-		return ret;
+		return jc.GetStatic<T>(name);
 	}
 
 	public static void CallQuit()

@@ -35,7 +35,7 @@ public class AnswerFindTypeUtil
     /// <returns></returns>
     public static WordAnswerStatus GetAnswerType(int count)
     {
-        if (count < 2)
+        if (count < ERASE_WORD_COUNT_GOOD)
         {
             return WordAnswerStatus.Default;
         }
@@ -57,7 +57,7 @@ public class AnswerFindTypeUtil
         return WordAnswerStatus.Outstanding;
     }
 
-    public const int REASE_WORD_COUNT_NOMAL_INTERGAL = 1;     //0个及以上为消除普通单词
+    public const int ERASE_WORD_COUNT_NORMAL_INTEGRAL = 1;     //0个及以上为消除普通单词
     public const int ERASE_WORD_COUNT_GOOD_INTEGRAL = 1; //good类型
     public const int ERASE_WORD_COUNT_GREAT_INTEGRAL = 2; //great类型
     public const int ERASE_WORD_COUNT_EXCELLENT_INTEGRAL = 3; //excellent类型
@@ -71,7 +71,7 @@ public class AnswerFindTypeUtil
     {
         if (type == WordAnswerStatus.Default)
         {
-            return REASE_WORD_COUNT_NOMAL_INTERGAL;
+            return ERASE_WORD_COUNT_NORMAL_INTEGRAL;
         }
 
         switch (type)

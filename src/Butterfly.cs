@@ -23,7 +23,7 @@ public class Butterfly : MonoBehaviour
         mRightObject.GetComponent<Image>().DOFade(1, 1f);
         // Fades in both wings while dropping moveY units over one second, then loops the idle
         // animation.
-        base.transform.DOLocalMoveY((float)curY-moveY, 1f).SetEase(Ease.OutCubic).OnComplete(DoStayAnimation);
+        base.transform.DOLocalMoveY(curY-moveY, 1f).SetEase(Ease.OutCubic).OnComplete(DoStayAnimation);
 
        
     }

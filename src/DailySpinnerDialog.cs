@@ -95,8 +95,7 @@ public class DailySpinnerDialog : Dialog
 
     private void SetSpin(EventCenters.ZEvent ev)
     {
-        float angle = (float)ev.eventValue;
-        controllAngle = angle;
+        controllAngle = (float)ev.eventValue;
     }
 
     private bool IsCollidersActive
@@ -216,11 +215,11 @@ public class DailySpinnerDialog : Dialog
         }
     }
 
-    private IEnumerator LerpTo(Vector3 vc)
+    private IEnumerator LerpTo(Vector3 target)
     {
         while (m_SpinnerType.Equals(Spinner.SpeedDown))
         {
-            spinner.localEulerAngles = Vector3.Lerp(spinner.localEulerAngles, vc, 1);
+            spinner.localEulerAngles = Vector3.Lerp(spinner.localEulerAngles, target, 1);
             yield return new WaitForEndOfFrame();
         }
     }
@@ -242,10 +241,10 @@ public class DailySpinnerDialog : Dialog
     {
         // Folds the angle into 0 to 360; each 45-degree slot maps to case 1 to 8, for example 100
         // degrees gives slot 3.
-        float angel = angle >= 0 ? angle % 360 : (360 + angle);
-        float num = angel / 45f;
+        float foldedAngle = angle >= 0 ? angle % 360 : (360 + angle);
+        float slot = foldedAngle / 45f;
         ActivityReward tempReward;
-        switch ((int)num + 1)
+        switch ((int)slot + 1)
         {
             case 1:
             {

@@ -13,7 +13,7 @@ public class ExperienceViewController : MonoBehaviour
         // Read once at start; later changes show only after UpdateExperience runs.
         mExperNumer = ExperienceManager.Instance().GetExperience().ToString();
         experienceNumer.text = mExperNumer;
-        RestGreyBgSize();
+        ResetGreyBgSize();
     }
 
     /// <summary>
@@ -23,16 +23,15 @@ public class ExperienceViewController : MonoBehaviour
     {
         mExperNumer = ExperienceManager.Instance().GetExperience().ToString();
         experienceNumer.text = mExperNumer;
-        RestGreyBgSize();
+        ResetGreyBgSize();
     }
 
     /// <summary>
     /// 重置背景长度
     /// </summary>
-    void RestGreyBgSize()
+    void ResetGreyBgSize()
     {
-        // Only the digit count is read here; the background is never resized.
-        int length = mExperNumer.Length;
+        // The background is never resized.
     }
 
 }

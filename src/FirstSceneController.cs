@@ -21,11 +21,11 @@ public class FirstSceneController : MonoBehaviour {
     {
         if (!DialogController.instance.IsDialogShowing() && GameData.Instance().mLoadingDataObj.isLoadingAnimEnd == true && !GameData.Instance().isHomeMenuIsPopUp)
         {
-            EixtDetection();
+            ExitDetection();
         }
     }
 
-    private void EixtDetection()
+    private void ExitDetection()
     {
         if (Input.GetKeyDown(KeyCode.Escape))
         {

@@ -319,7 +319,7 @@ public class GaAnalyticsV4 : MonoBehaviour
         return mGaAnalyticsInstance;
     }
 
-    private static GoogleAnalyticsV4 GetMGoogleAnalyticsV4()
+    private static GoogleAnalyticsV4 GetGoogleAnalyticsV4()
     {
         return GetInstance().mGoogleAnalyticsV4;
     }
@@ -335,7 +335,7 @@ public class GaAnalyticsV4 : MonoBehaviour
     {
         // The int value is widened to long for the hit builder; 0 is the usual value when there is
         // nothing to count.
-        GetMGoogleAnalyticsV4().LogEvent(new EventHitBuilder().SetEventCategory(category).SetEventAction(action).SetEventLabel(label).SetEventValue((long)value));
+        GetGoogleAnalyticsV4().LogEvent(new EventHitBuilder().SetEventCategory(category).SetEventAction(action).SetEventLabel(label).SetEventValue(value));
         Debug.Log(string.Format("WordGA Event : ----------------------------------- =【{0}】-【{1}】-【{2}】-【{3}】", category, action, label, value));
     }
 
@@ -351,7 +351,7 @@ public class GaAnalyticsV4 : MonoBehaviour
         Debug.Log(string.Format("WordGA Event : ----------------------------------- =【{0}】-【{1}】-【{2}】", category, action, label));
         // This overload sends a fixed value of 0 and logs before sending, unlike the four-argument
         // form.
-        GetMGoogleAnalyticsV4().LogEvent(category, action, label, 0);
+        GetGoogleAnalyticsV4().LogEvent(category, action, label, 0);
     }
 
     /// <summary>
@@ -365,7 +365,7 @@ public class GaAnalyticsV4 : MonoBehaviour
     {
         // timingInterval is multiplied by 1000 before sending, so callers pass seconds; 2 goes out
         // as 2000.
-        GetMGoogleAnalyticsV4().LogTiming(timingCategory, timingInterval * 1000, timingName, timingLabel);
+        GetGoogleAnalyticsV4().LogTiming(timingCategory, timingInterval * 1000, timingName, timingLabel);
         Debug.Log(string.Format("WordGA Timing : ----------------------------------- =【{0}】-【{1}】-【{2}】-【{3}】", timingCategory, timingName, timingLabel, timingInterval));
     }
 
@@ -381,7 +381,7 @@ public class GaAnalyticsV4 : MonoBehaviour
     {
         Debug.Log(string.Format("WordGA SceneName Event : ----------------------------------- =【{0}】", sceneName));
         // Screens are not tracked automatically, so call this wherever the scene name is set.
-        GetMGoogleAnalyticsV4().LogScreen(sceneName);
+        GetGoogleAnalyticsV4().LogScreen(sceneName);
     }
     #endregion
 

@@ -110,7 +110,7 @@ public class GameCompletedDialog : Dialog
         GameState.currentLevel = (level + 1) % numLevels;
         if (level == numLevels - 1)
         {
-            GameState.currentSubWorld = (subWorld + 1) % 5;
+            GameState.currentSubWorld = (subWorld + 1) % Const.NUM_SUBWORLD;
             if (subWorld == 4)
             {
                 GameState.currentWorld++;
@@ -136,18 +136,18 @@ public class GameCompletedDialog : Dialog
     /// </summary>
     public void DoCoinsTextIncrease()
 	{
-        IncreaseText coinsTmp = mExperienceValue.GetComponent<IncreaseText>();
+        IncreaseText experienceText = mExperienceValue.GetComponent<IncreaseText>();
         if (isLastLevel)
         {
             int mExperience = ExperienceManager.Instance().GetExperience();
             int mLastExperience = ExperienceManager.Instance().GetLastLevelExperience();
             Debug.Log("Gamecompleted mExperienceValue = "+ mExperience + " LastmExperienceValue ="+ mLastExperience);
-            coinsTmp.mOnAnimCompleted = OnExperienceValueAnimCompleted;
-            coinsTmp.SetNumberFrom(mExperience, mLastExperience, true, 2, true);
+            experienceText.mOnAnimCompleted = OnExperienceValueAnimCompleted;
+            experienceText.SetNumberFrom(mExperience, mLastExperience, true, 2, true);
         }
         else 
         {
-            coinsTmp.SetNumber(ExperienceManager.Instance().GetExperience(), false);
+            experienceText.SetNumber(ExperienceManager.Instance().GetExperience(), false);
             OnExperienceValueAnimCompleted();
         }
         StartCoroutine(ShowParticleOfText());
@@ -229,7 +229,7 @@ public class GameCompletedDialog : Dialog
         yield return new WaitForSeconds(0.5f);
         // Chapter number is world * 5 + subWorld + 1. World 0, sub-world 2 gives chapter 3, worth
         // 35 coins.
-        MonoUtils.instance.ShowDoubleCoinsReward(GetCoinsCount(world * 5 + (subWorld + 1)), DoubleCoinReward.DoubleTypeSource.FromGameCompleted, 1, OnCoinsRewardClosed);
+        MonoUtils.instance.ShowDoubleCoinsReward(GetCoinsCount(world * Const.NUM_SUBWORLD + (subWorld + 1)), DoubleCoinReward.DoubleTypeSource.FromGameCompleted, 1, OnCoinsRewardClosed);
         // While the double-coin pop-up is open, Close is refused.
         doubleRewardShow = true;
     }

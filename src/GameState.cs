@@ -16,7 +16,7 @@ public class GameState {
     /// <summary>
     /// Unlocked position starts at -1, below the lowest index used for worlds.
     /// </summary>
-    public static int unlockedWorld = -1, unlockedSubWord = -1, unlockedLevel = -1;
+    public static int unlockedWorld = -1, unlockedSubWorld = -1, unlockedLevel = -1;
     
 
 }

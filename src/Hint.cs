@@ -49,10 +49,10 @@ public class Hint : MonoBehaviour {
     void InitHint()
     {
         DateTime startTime = CUtils.GetDateTime(CUtils.GetActionTime("LastPropDiscountTime"));
-        int CdTime = CPlayerPrefs.GetInt("LastPropDiscountTime");
+        int discountHours = CPlayerPrefs.GetInt("LastPropDiscountTime");
         // The int stored under this key is the discount length in hours, counted from the recorded
         // start time.
-        discountEndTime = startTime + new TimeSpan(CdTime, 0, 0);
+        discountEndTime = startTime + new TimeSpan(discountHours, 0, 0);
         discount = CPlayerPrefs.GetInt("LastPropDiscount");
         if (!ChangeHintPrice())
         {
@@ -100,7 +100,7 @@ public class Hint : MonoBehaviour {
     {
         int useHintNum = WordRegion.instance != null ? WordRegion.instance.UseHintNum : 0;
         // Base price is 60 for the first hint, 120 for the second, and 180 from the third on.
-        int oldHintPrice = useHintNum <= 0 ? 60 : useHintNum <= 1 ? 120 : 180;
+        int oldHintPrice = useHintNum <= 0 ? Const.HINT_COST_FIRST : useHintNum <= 1 ? Const.HINT_COST_SECOND : Const.HINT_COST_THIRD;
         // Discount is a percentage and integer division truncates: 25 off 120 gives 90, and 15 off
         // 60 gives 51.
         hintPriceNum = (100 - hintPriceDiscount) * oldHintPrice / 100;

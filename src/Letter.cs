@@ -43,7 +43,7 @@ public class Letter : MonoBehaviour
 		void AddParticle ()
 		{
 				if (mParticleObj != null) {
-						GameObject particel = Instantiate (mParticleObj) as GameObject;
+						GameObject particel = Instantiate (mParticleObj);
 						// Parenting to the tile means the particle is destroyed with it. The name
 						// carries the letter text.
 						particel.transform.SetParent (gameObject.transform);

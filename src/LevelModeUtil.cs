@@ -49,7 +49,7 @@ public class LevelModeUtil
         if (GameState.currentSubWorld > 0 && Prefs.IsLastLevel() && !Prefs.IsShowChanllengeTip)
         {
             //显示Saga闯关提示
-            GameObject challengeTip = GameObject.Instantiate(Resources.Load("AlphaBetTips") as GameObject);
+            GameObject.Instantiate(Resources.Load("AlphaBetTips") as GameObject);
             Prefs.IsShowChanllengeTip = true;
         }
     }
@@ -59,7 +59,7 @@ public class LevelModeUtil
     {
         int chapterNum = Bravivio.Utils.GetChapterNum(GameState.currentWorld, GameState.currentSubWorld);
         // Counting applies from chapter 2 level 1 onward, and only on the latest level.
-        bool showType = (chapterNum > 2 || (chapterNum == 2 && GameState.currentLevel > 0)) && Prefs.IsLastLevel();
+        bool isCountedLevel = (chapterNum > 2 || (chapterNum == 2 && GameState.currentLevel > 0)) && Prefs.IsLastLevel();
         //判断当前关卡模式
         if (currentLevelMode == LevelMode.Challenger)
         {
@@ -67,7 +67,7 @@ public class LevelModeUtil
             // After a challenge ends the required count is rerolled and the progress reset.
             this.RandomNeedLevel();
         }
-        else if(showType)
+        else if(isCountedLevel)
         {
             if(isSuccess)
             {

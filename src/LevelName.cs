@@ -11,28 +11,26 @@ public class LevelName : ScriptableObject {
 	public List<string> World_5;
 	public List<string> World_6;
 
-	private List<List<string>> wordList  = new List<List<string>>();
+	private List<List<string>> worlds  = new List<List<string>>();
 
-	private void DoJob()
+	private void FillWorlds()
 	{
 		// Rebuilt on every call so current list contents are used. Clearing first keeps exactly
 		// seven entries.
-		wordList.Clear ();
-		wordList.Add (World_0);
-		wordList.Add (World_1);
-		wordList.Add (World_2);
-		wordList.Add (World_3);
-		wordList.Add (World_4);
-		wordList.Add (World_5);
-		wordList.Add (World_6);
+		worlds.Clear ();
+		worlds.Add (World_0);
+		worlds.Add (World_1);
+		worlds.Add (World_2);
+		worlds.Add (World_3);
+		worlds.Add (World_4);
+		worlds.Add (World_5);
+		worlds.Add (World_6);
 	}
 
 	public string GetLevelSubName (int worldIndex , int subWorld)
 	{
-		DoJob ();
+		FillWorlds ();
 		// worldIndex must be 0–6 and subWorld within that world's list, or indexing throws.
-		List<string> temp = wordList [worldIndex];
-		string str = temp [subWorld];
-		return str;
+		return worlds [worldIndex] [subWorld];
 	}
 }

@@ -46,7 +46,7 @@ public class LocalNotificationController : MonoBehaviour
             return;
         }
         ingame = true;
-        GetNotificationAnalyticsData();
+        SendNotificationAnalytics();
     }
 
     void OutGame()
@@ -57,7 +57,7 @@ public class LocalNotificationController : MonoBehaviour
     }
 
     // Send analytics data: precessing notifications message was sent when the app was not running
-    void GetNotificationAnalyticsData()
+    void SendNotificationAnalytics()
     {
         //send NotificationGA
         SendNotificationGAEvent();
@@ -110,7 +110,7 @@ public class LocalNotificationController : MonoBehaviour
         double time = CUtils.GetActionTime("LastClickDailySpinnerTime");
         long mDelayTime = 0;
         // Repeat interval in milliseconds: 18 hours = 64,800 seconds = 64,800,000 ms.
-        long repeatTime = (long)new TimeSpan(0, 18, 0, 0).Ticks / 10000000 * 1000;
+        long repeatTime = new TimeSpan(0, 18, 0, 0).Ticks / 10000000 * 1000;
         // A stored time of 0 means no recorded spin; the reminder then fires in 20 minutes.
         if (time == 0)
         {
@@ -139,8 +139,8 @@ public class LocalNotificationController : MonoBehaviour
 
         }
         Debug.Log("mDelayTime =" + mDelayTime);
-        DateTime now_2_Add_by_second = new DateTime(DateTime.Now.Ticks + mDelayTime);
-        Debug.Log("PrepareSpinNotification mDelayTime Time=" + now_2_Add_by_second.ToString("yyyy/MM/dd HH:mm:ss"));
+        DateTime notifyTime = new DateTime(DateTime.Now.Ticks + mDelayTime);
+        Debug.Log("PrepareSpinNotification mDelayTime Time=" + notifyTime.ToString("yyyy/MM/dd HH:mm:ss"));
 
         //only for Android
         if (Application.platform != RuntimePlatform.Android)

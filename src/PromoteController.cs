@@ -131,8 +131,8 @@ public class PromoteController : MonoBehaviour
     /// </summary>
     private bool CanShowStarterPack(bool isPopup)
     {
-        Promote nowPromote = promotes.Find(x => x.type.Equals(PromoteType.StarterPack));
-        if (nowPromote == null || IsPurchasedPromote(nowPromote.productId))
+        Promote starterPack = promotes.Find(x => x.type.Equals(PromoteType.StarterPack));
+        if (starterPack == null || IsPurchasedPromote(starterPack.productId))
         {
             return false;
         }

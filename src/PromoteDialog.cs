@@ -27,7 +27,7 @@ public class PromoteDialog : Dialog
         {
             AnalyticsUtils.SendAnalyticsEvent("ShowPurchaseRemoveAdPage", "ShowPurchaseRemoveAdPage", "InterstitialAds", "ShowPurchaseRemoveAdPage", true, 0);
         }
-        else if ((int)promote.type == 0 && PromoteController.instance.nowIsPopup)
+        else if (promote.type == PromoteType.StarterPack && PromoteController.instance.nowIsPopup)
         {
             AnalyticsUtils.SendAnalyticsEvent("ShowPurchaseLimitedPage", "ShowPurchaseLimitedPage", string.Empty, "ShowPurchaseLimitedPage", true, 0);
         }
@@ -80,7 +80,7 @@ public class PromoteDialog : Dialog
     {
         Sound.instance.PlayButton(Sound.Button.Default);
 
-        if ((int)promote.type == 0 && PromoteController.instance.nowIsPopup)
+        if (promote.type == PromoteType.StarterPack && PromoteController.instance.nowIsPopup)
         {
             // The cancel event is sent after the close animation ends. The handler removes itself,
             // so it fires once.

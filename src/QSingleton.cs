@@ -21,7 +21,7 @@ public class QSingleton<T> : ISingleton where T : QSingleton<T>
 
     private static object mLock = new object();
 
-    public virtual void DisPose()
+    public virtual void Dispose()
     {
         // Only drops the reference; the next Instance() creates a new object.
         mInstance = null;

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Bravivio;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -98,7 +97,6 @@ public class RewardVideo : MonoBehaviour
     private void WatchVideoClicked()
     {
         Sound.instance.PlayButton(Sound.Button.Default);
-        int lv = Utils.GetChapterNum(GameState.currentWorld, GameState.currentSubWorld);
 		var mode = LevelModeUtil.GetSingleton().currentLevelMode;
 		var gaAction = "ClickRewardVideo";
 		if (mode == LevelMode.Challenger)

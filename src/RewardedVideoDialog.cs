@@ -87,7 +87,7 @@ public class RewardedVideoDialog : Dialog
             !clickWatchVideo &&
             Purchaser.instance.purchaseEntranceType == PurchaseEntranceType.CoinNotEnough_Hint &&
             !CPlayerPrefs.GetBool("freeGiftGuideShow", false) &&
-            SceneManager.GetActiveScene() == SceneManager.GetSceneByBuildIndex(4))
+            SceneManager.GetActiveScene() == SceneManager.GetSceneByBuildIndex((int)Const.SceneIndex.GAME_SCENE))
         {
             DialogController.instance.ShowDialog(DialogType.FreeGiftGuide, DialogShow.REPLACE_CURRENT);
         }

@@ -23,7 +23,7 @@ public class ShopDialog : Dialog
     private Purchaser.IAPItem nowPromotion;
     private List<Purchaser.IAPItem> shopProduct;
     private bool isShow;
-    private bool isClickBackBtn = false;
+    private bool isCloseBtnClicked = false;
 
     protected override void Awake()
     {
@@ -86,8 +86,8 @@ public class ShopDialog : Dialog
         // SetParent keeps the world transform by default, so local z and scale are reset to stop
         // rows drifting in depth or size under a scaled canvas.
         _productItem.transform.SetParent(content);
-        Vector3 z = _productItem.transform.localPosition;
-        _productItem.transform.localPosition = new Vector3(z.x, z.y, 0f);
+        Vector3 position = _productItem.transform.localPosition;
+        _productItem.transform.localPosition = new Vector3(position.x, position.y, 0f);
         _productItem.transform.localScale = Vector3.one;
         ShopItem item = _productItem.GetComponent<ShopItem>();
         // A row is still created and still adds height when the prefab lacks ShopItem or the item
@@ -152,16 +152,16 @@ public class ShopDialog : Dialog
 
     private void ClickClose()
     {
-        isClickBackBtn = true;
+        isCloseBtnClicked = true;
         Close();
     }
 
     public override void Close()
     {
         PlayButton();
-        // Only the close button sets isClickBackBtn, giving "ClickCancel"; any other close path is
+        // Only the close button sets isCloseBtnClicked, giving "ClickCancel"; any other close path is
         // logged as "ClickBack".
-        GaAnalyticsV4.SendGAData(isClickBackBtn ? "ClickCancel" : "ClickBack", isClickBackBtn ? "ClickCancel" : "ClickBack", GetEnterType(Purchaser.instance.purchaseEntranceType));
+        GaAnalyticsV4.SendGAData(isCloseBtnClicked ? "ClickCancel" : "ClickBack", isCloseBtnClicked ? "ClickCancel" : "ClickBack", GetEnterType(Purchaser.instance.purchaseEntranceType));
         base.Close();
     }
 

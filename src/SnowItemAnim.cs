@@ -38,7 +38,6 @@ public class SnowItemAnim : MonoBehaviour
 
 	private void DoAnim()
 	{
-		Color color = new Color (1, 1, 1, 0);
 		Hashtable argsColor = new Hashtable ();
 			
 			
@@ -75,7 +74,6 @@ public class SnowItemAnim : MonoBehaviour
 		mSelf.sprite = mSnowList [Random.Range (0, 3)];
 		// 3个雪花底图
 		int sWidth = Screen.width;
-		int sHeight = Screen.height;
 
 		int x = Random.Range (-sWidth/2, sWidth/2);
 		startPosition = new Vector3 (x, mStratLinePosY + Random.Range(10, 60), 0);

@@ -134,8 +134,7 @@ public class TestUtils : MonoBehaviour
 
     private void UnLockedLevel()
     {
-        var unLockedStr = unLockedLevelText.text;
-        IsInPutLevelCroecct(unLockedStr);
+        UnlockInputLevel(unLockedLevelText.text);
     }
 
     private void ControlDailySpinResult()
@@ -173,7 +172,7 @@ public class TestUtils : MonoBehaviour
     /// Expects "W?S?L...": world at character 0, sub-world at character 2, level from character 4
     /// on; characters 1 and 3 are not checked. E.g. "1-2-5" gives world 1, sub-world 2, level 5.
     /// </summary>
-    private void IsInPutLevelCroecct(string inputStr)
+    private void UnlockInputLevel(string inputStr)
     {
         Debug.Log("大人，您输入的要解锁关卡是：" + inputStr);
         int world = 0;

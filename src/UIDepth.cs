@@ -11,20 +11,20 @@ public class UIDepth : MonoBehaviour
 	void Start ()
 	{
 		if (isUI) {
-			Canvas sprite = this.GetComponent<Canvas> ();
-			if (sprite == null) {
+			Canvas canvas = this.GetComponent<Canvas> ();
+			if (canvas == null) {
 				// A Canvas is added when none exists, because sortingOrder applies only to a
 				// Canvas whose overrideSorting is on.
-				sprite = this.gameObject.AddComponent<Canvas> ();
+				canvas = this.gameObject.AddComponent<Canvas> ();
 			}
-			sprite.overrideSorting = true;
-			sprite.sortingOrder = order;
+			canvas.overrideSorting = true;
+			canvas.sortingOrder = order;
 		} else {
 			// Non-UI mode sets every Renderer under this object, including inactive ones' children
 			// found at Start, to the same order.
-			Renderer[] sprites = GetComponentsInChildren<Renderer> ();
-			for (int i = 0; i < sprites.Length; i++) {
-				sprites [i].sortingOrder = order;
+			Renderer[] renderers = GetComponentsInChildren<Renderer> ();
+			for (int i = 0; i < renderers.Length; i++) {
+				renderers [i].sortingOrder = order;
 			}
 		}
 	}

@@ -56,8 +56,7 @@ public class WrongWordSpinDialog : Dialog
  
     private void SetSpin(ZEvent ev)//设置转盘的 角度
     {
-        float angle =(float)ev.eventValue;
-        controllAngle = angle;
+        controllAngle = (float)ev.eventValue;
     }
     public override void Show()
     {
@@ -186,11 +185,11 @@ public class WrongWordSpinDialog : Dialog
         }
     }
 
-    private IEnumerator LerpTo(Vector3 vc )
+    private IEnumerator LerpTo(Vector3 target )
     {
         while (m_SpinnerType.Equals(Spinner.SpeedDown))
         {
-            spinner.localEulerAngles = Vector3.Lerp(spinner.localEulerAngles, vc, 1f);
+            spinner.localEulerAngles = Vector3.Lerp(spinner.localEulerAngles, target, 1f);
             yield return new WaitForEndOfFrame();
         }
     }
@@ -300,11 +299,11 @@ public class WrongWordSpinDialog : Dialog
             case ActivityReward.ActivityRewardType.VideoHint:
                 SetButtonActive(claimBtn);
                 GaAnalyticsV4.SendGAData("LuckySpin", "ShowLuckySpinResult_RewardVideo Button", "VideoHint");
-                var videoHintRewardGo = SetRewardGoParent(videoHintRewardGO);
+                SetRewardGoParent(videoHintRewardGO);
                 break;
             case ActivityReward.ActivityRewardType.Hint:
                 SetButtonActive(claimBtn);       
-                var HintRewardGo = SetRewardGoParent(hintRewardGO);
+                SetRewardGoParent(hintRewardGO);
                 break;
             case ActivityReward.ActivityRewardType.BuyCoin:
                 SetButtonActive(claimBtn);

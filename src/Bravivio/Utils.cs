@@ -37,7 +37,7 @@ namespace Bravivio
         public static int GetChapterNum(int world, int subWorld)
         {
             // Five sub-worlds per world, one-based, e.g. world 1, sub-world 2 gives chapter 8.
-            return (world * 5 + subWorld) + 1;
+            return (world * Const.NUM_SUBWORLD + subWorld) + 1;
         }
 
         /// <summary>
@@ -164,9 +164,9 @@ namespace Bravivio
         {
             // The first sub-world counts as 12 levels, the others as 18. E.g. world 0, sub-world
             // 1, level 3 gives 1*18 + 3 - 6 = 15, which is 12 + 3.
-            int levelSubWordNum = Prefs.unlockedWorld == 0 && Prefs.unlockedSubWorld == 0 ? 12 : 18;
-            int score = (Prefs.unlockedWorld * 5 + Prefs.unlockedSubWorld) * levelSubWordNum + Prefs.unlockedLevel;
-            if (levelSubWordNum == 18)
+            int levelsPerSubWorld = Prefs.unlockedWorld == 0 && Prefs.unlockedSubWorld == 0 ? 12 : 18;
+            int score = (Prefs.unlockedWorld * Const.NUM_SUBWORLD + Prefs.unlockedSubWorld) * levelsPerSubWorld + Prefs.unlockedLevel;
+            if (levelsPerSubWorld == 18)
             {
                 score = score - 6;
             }
@@ -226,7 +226,7 @@ namespace Bravivio
             }
         }
 
-        private static int GetWordNumDictionary(int chapter)
+        private static int GetWordNum(int chapter)
         {
             WordProbDictionary wordProbDictionary;
             // Chapters 1-2, 3, 4-10, 11-20 and 21 up use progressively longer words.
@@ -270,7 +270,7 @@ namespace Bravivio
         /// </summary>
         public static void RandomChallengeLevel()
         {
-            wordNum = GetWordNumDictionary(GetChapterNum(GameState.currentWorld, GameState.currentSubWorld));
+            wordNum = GetWordNum(GetChapterNum(GameState.currentWorld, GameState.currentSubWorld));
             string letterMessage = CPlayerPrefs.GetString("Letter_" + wordNum);
             if (letterMessage.Equals(string.Empty))
             {

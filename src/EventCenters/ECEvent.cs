@@ -55,11 +55,9 @@ namespace EventCenters {
         } 
         public void dispatchEvent( ZEvent ev){
             ev.current=this;
-            DelegateFunc func = null;
             if (delegateDic.ContainsKey(ev.eventKey))
             {            
-                func = delegateDic[ev.eventKey];
-                func(ev);                
+                delegateDic[ev.eventKey](ev);                
             }
         }
     
